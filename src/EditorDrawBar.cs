@@ -164,7 +164,7 @@ namespace MapEditFrame
                 toolStripButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
                 toolStripButton.Enabled = false;
 
-                pEditorCmd.BindButton = (object)toolStripButton;
+                pEditorCmd.BindButton = toolStripButton;
                 toolStripButton.Tag = pEditorCmd;
                 if (pEditorCmd is EditorToolBase) toolStripButton.Click += new EventHandler(pToolStripBtn_Click);
                 this.Items.Add(toolStripButton);
@@ -193,7 +193,7 @@ namespace MapEditFrame
                 toolStripButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
                 toolStripButton.Enabled = false;
 
-                pEditorCmd.BindButton = (object)toolStripButton;
+                pEditorCmd.BindButton = toolStripButton;
                 toolStripButton.Tag = pEditorCmd;
                 if (pEditorCmd is EditorToolBase) toolStripButton.Click += new EventHandler(pToolStripBtn_Click);
                 this.Items.Add(toolStripButton);

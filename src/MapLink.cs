@@ -172,14 +172,14 @@ namespace MapEditFrame
                 }
 
                 //删除pTargetGeoLine对应记录
-                m_CurEditorBus.RecordEditHistory(EditType.Deleted, pTargetGeoLine.ID);
+                m_CurEditorBus.RecordEditHistory(EditType.Delete, pTargetGeoLine.ID);
                 bool bRst = pRecordset.Delete();
                 DatasetVector pLineDataset = pRecordset.Dataset as DatasetVector;
                 pRecordset.Close();
                 pRecordset.Dispose();
 
                 //修改记录
-                m_CurEditorBus.RecordEditHistory(EditType.Modified, pSourceGeoLine.ID);
+                m_CurEditorBus.RecordEditHistory(EditType.Modify, pSourceGeoLine.ID);
                 GeoLine pGeoline = new GeoLine(pPoint2Ds);
                 Recordset pRst = pLineDataset.Query("SmID=" + pSourceGeoLine.ID.ToString(), CursorType.Dynamic);
                 bool bRst1 = pRst.Edit();

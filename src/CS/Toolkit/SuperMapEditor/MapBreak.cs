@@ -3,6 +3,7 @@ using System.Drawing;
 using SuperMap.Data;
 using SuperMap.Mapping;
 using SuperMap.UI;
+using Action = SuperMap.UI.Action;
 using System.Windows.Forms;
 
 namespace MapEditFrame
@@ -179,14 +180,14 @@ namespace MapEditFrame
                 pRecordset.Update();
 
                 //进行编辑历史记录
-                m_CurEditorBus.RecordEditHistory(EditType.AddNew, pRecordset.GetGeometry().ID);
+                m_CurEditorBus.RecordEditHistory(EditType.Add, pRecordset.GetGeometry().ID);
 
                 //线对象二增加
                 bool rd3 = pRecordset.AddNew(lineTwo);
                 pRecordset.Update();
 
                 //进行编辑历史记录
-                m_CurEditorBus.RecordEditHistory(EditType.AddNew, pRecordset.GetGeometry().ID);
+                m_CurEditorBus.RecordEditHistory(EditType.Add, pRecordset.GetGeometry().ID);
 
                 //画对象
                 DrawLine(lineOne, "BreakLine1", Color.Red);

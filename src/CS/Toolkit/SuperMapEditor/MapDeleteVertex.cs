@@ -3,6 +3,7 @@ using System.Drawing;
 using SuperMap.Data;
 using SuperMap.Mapping;
 using SuperMap.UI;
+using Action = SuperMap.UI.Action;
 using System.Windows.Forms;
 
 namespace MapEditFrame

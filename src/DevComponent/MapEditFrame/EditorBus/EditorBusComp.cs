@@ -428,6 +428,7 @@ namespace MapEditFrame
 						bool blnOk = VerManager.DeleteVersion("MapEditVersion");
 					}
 
+				DetachMapControl();
 				m_CurMapControl.Map.Close();
 				m_CurWorkspace.Close();
 				}

@@ -591,7 +591,7 @@ namespace MapEditFrame
                 recordset = dataset.Query("SMID=" + geo.ID, CursorType.Dynamic);
 
                 //记录历史数据便于恢复                             
-                this.m_CurEditorBus.RecordEditHistory(EditType.modify, geo.ID);
+                this.m_CurEditorBus.RecordEditHistory(EditType.Modify, geo.ID);
 
                 recordset.Edit();
                 // 更新记录集中的几何对象
@@ -633,7 +633,7 @@ namespace MapEditFrame
                     recordset = dataset.Query("SMID=" + smid, CursorType.Dynamic);
 
                     //记录历史数据便于恢复                             
-                    this.m_CurEditorBus.RecordEditHistory(EditType.modify, smid);
+                    this.m_CurEditorBus.RecordEditHistory(EditType.Modify, smid);
 
                     recordset.Edit();
                     recordset.SetFieldValue(fieldName, newValue);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using SuperMap.UI;
+using Action = SuperMap.UI.Action;
 using SuperMap.Data;
 using System.Drawing;
 using System.Windows.Forms;

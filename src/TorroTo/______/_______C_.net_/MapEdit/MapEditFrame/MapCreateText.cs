@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using SuperMap.UI;
+using Action = SuperMap.UI.Action;
 using SuperMap.Data;
 
 namespace MapEditFrame
@@ -24,7 +25,7 @@ namespace MapEditFrame
         public MapCreateText(Action pAction)
         {
             m_DefaultAction = pAction;
-            if (pAction == Action.CreateCompoundText)
+            if (pAction == Action.CreateAlongLineText)
             {
                 m_EnName = "MapCreateAlongLineText";
                 m_ChsName = "画沿线文字注记";

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using SuperMap.Mapping;
 using SuperMap.UI;
+using SelectionMode = SuperMap.UI.SelectionMode;
 
 namespace MapEditFrame
 {
