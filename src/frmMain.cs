@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Windows.Forms;
 using SuperMap.UI;
 
@@ -255,6 +256,12 @@ namespace MapEditFrame
 			m_EditorBus = new EditorBusComp(this.components);
 			m_MapControl.Map.Workspace = m_EditorBus.CurWorkspace;
 			m_EditorStatusBar.CurEditorBus = m_EditorBus;
+			//Mono 的 StatusStrip 把自动大小的 ToolStripTextBox 排成 0 宽：固定宽度，坐标和中心点才看得见
+			foreach (ToolStripTextBox txtStatus in m_EditorStatusBar.Items.OfType<ToolStripTextBox>())
+			{
+				txtStatus.AutoSize = false;
+				txtStatus.Width = 100;
+			}
 			m_EditorViewToolBar.CurEditorBus = m_EditorBus;
 			m_EditorDrawBar.CurEditorBus = m_EditorBus;
 			m_MapLegendTreeView.CurEditorBus = m_EditorBus;

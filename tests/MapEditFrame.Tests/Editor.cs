@@ -41,6 +41,14 @@ namespace MapEditFrame.Tests
   </Map>
 </Workspace>";
 
+        /// <summary>
+        /// 只有标题为 caption 的图层可编辑的工作空间
+        /// </summary>
+        internal static string EditableOnly(string caption)
+        {
+            return Workspace.Replace(" Editable='true'", "").Replace("Caption='" + caption + "'", "Caption='" + caption + "' Editable='true'");
+        }
+
         public readonly string FileName = Path.Combine(Path.GetTempPath(), "mapedit-" + Guid.NewGuid().ToString("N") + ".xml");
         public readonly frmMain Form;
         public readonly MapControl Map;
@@ -54,9 +62,31 @@ namespace MapEditFrame.Tests
             Application.DoEvents();
             Map = Find<MapControl>(Form);
             Bus = (EditorBusComp)typeof(frmMain).GetField("m_EditorBus", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
-            //一个像素一个地图单位，左上角为整数坐标：点击的像素正落在给出的坐标上
+            PinView();
+        }
+
+        /// <summary>
+        /// 一个像素一个地图单位，左上角为整数坐标：点击的像素正落在给出的坐标上
+        /// </summary>
+        public void PinView()
+        {
             Map.Map.Scale = 0.0254 / 96;
             Map.Map.Center = new Point2D(200 + Map.ClientSize.Width % 2 / 2.0, 250 + Map.ClientSize.Height % 2 / 2.0);
+        }
+
+        /// <summary>
+        /// 文件→打开，在文件对话框中填入文件名并点击打开
+        /// </summary>
+        public void OpenByMenu()
+        {
+            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            Modal(() => Menu("打开").PerformClick(), dialog =>
+            {
+                object fileDialog = dialog.GetType().GetField("owner", flags).GetValue(dialog);
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", flags).GetValue(fileDialog)).Text = FileName;
+                ((Button)typeof(FileDialog).GetField("openSaveButton", flags).GetValue(fileDialog)).PerformClick();
+            });
+            PinView();
         }
 
         public void Dispose()
@@ -123,7 +153,8 @@ namespace MapEditFrame.Tests
         public System.Drawing.Point Pixel(double x, double y)
         {
             Rectangle2D bounds = Map.Map.ViewBounds;
-            return new System.Drawing.Point((int)Math.Round(x - bounds.Left), (int)Math.Round(bounds.Top - y));
+            double resolution = bounds.Width / Map.ClientSize.Width;
+            return new System.Drawing.Point((int)Math.Round((x - bounds.Left) / resolution), (int)Math.Round((bounds.Top - y) / resolution));
         }
 
         public static void Raise(Control control, string method, EventArgs e)

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using SuperMap.UI;
 using Xunit;
@@ -12,21 +11,12 @@ namespace MapEditFrame.Tests
     /// </summary>
     public class WorkspaceTests
     {
-        //文件对话框中填入文件名并点击打开
-        private static void ChooseFile(Form dialog, string fileName)
-        {
-            object fileDialog = dialog.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
-            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
-            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", flags).GetValue(fileDialog)).Text = fileName;
-            ((Button)typeof(FileDialog).GetField("openSaveButton", flags).GetValue(fileDialog)).PerformClick();
-        }
-
         [Fact]
         public void OpenMenuLoadsMapLegendAndEditVersion()
         {
             using (Editor editor = new Editor(open: false))
             {
-                Editor.Modal(() => editor.Menu("打开").PerformClick(), f => ChooseFile(f, editor.FileName));
+                editor.OpenByMenu();
 
                 Assert.Equal(new[] { "文字", "点", "线", "面" }, editor.Find<MapLegendTreeView>().Nodes.Cast<TreeNode>().Select(n => n.Text));
                 Assert.Equal(4, editor.Map.Map.Layers.Count);

@@ -1,5 +1,7 @@
 // SuperMap Objects .NET 的替身（stand-in，见 README.md）：图例读取的专题图和专题图子项，从工作空间文件载入。
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Xml.Linq;
 using SuperMap.Data;
@@ -68,9 +70,29 @@ namespace SuperMap.Mapping
         }
     }
 
-    public class ThemeUniqueItem
+    /// <summary>
+    /// 有子项的专题图（替身中各专题图共用）
+    /// </summary>
+    public abstract class ThemeItems<T> : Theme
     {
-        internal ThemeUniqueItem(XElement xml)
+        private List<T> m_Items;
+
+        internal ThemeItems(ThemeType type, XElement xml, Func<XElement, T> create)
+            : base(type)
+        {
+            m_Items = xml.Elements("Item").Select(create).ToList();
+        }
+
+        public int Count { get { return m_Items.Count; } }
+        public T this[int index] { get { return m_Items[index]; } }
+    }
+
+    /// <summary>
+    /// 以风格显示的子项（替身中矢量单值、分段专题图子项共用）
+    /// </summary>
+    public abstract class ThemeStyleItem
+    {
+        internal ThemeStyleItem(XElement xml)
         {
             Caption = (string)xml.Attribute("Caption");
             IsVisible = (bool?)xml.Attribute("Visible") ?? true;
@@ -82,48 +104,61 @@ namespace SuperMap.Mapping
         public GeoStyle Style { get; set; }
     }
 
-    public class ThemeUnique : Theme
+    /// <summary>
+    /// 以颜色显示的子项（替身中栅格分段、单值专题图子项共用）
+    /// </summary>
+    public abstract class ThemeColorItem
     {
-        private List<ThemeUniqueItem> m_Items = new List<ThemeUniqueItem>();
-
-        internal ThemeUnique(XElement xml)
-            : base(ThemeType.Unique)
-        {
-            foreach (XElement xitem in xml.Elements("Item"))
-                m_Items.Add(new ThemeUniqueItem(xitem));
-        }
-
-        public int Count { get { return m_Items.Count; } }
-        public ThemeUniqueItem this[int index] { get { return m_Items[index]; } }
-    }
-
-    public class ThemeRangeItem
-    {
-        internal ThemeRangeItem(XElement xml)
+        internal ThemeColorItem(XElement xml)
         {
             Caption = (string)xml.Attribute("Caption");
             IsVisible = (bool?)xml.Attribute("Visible") ?? true;
-            Style = GeoStyle.FromXml(xml);
+            Color = GeoStyle.ColorOf(xml, "Color", Color.Gray);
         }
 
         public string Caption { get; set; }
         public bool IsVisible { get; set; }
-        public GeoStyle Style { get; set; }
+        public Color Color { get; set; }
     }
 
-    public class ThemeRange : Theme
+    public class ThemeUniqueItem : ThemeStyleItem
     {
-        private List<ThemeRangeItem> m_Items = new List<ThemeRangeItem>();
+        internal ThemeUniqueItem(XElement xml) : base(xml) { }
+    }
 
-        internal ThemeRange(XElement xml)
-            : base(ThemeType.Range)
-        {
-            foreach (XElement xitem in xml.Elements("Item"))
-                m_Items.Add(new ThemeRangeItem(xitem));
-        }
+    public class ThemeUnique : ThemeItems<ThemeUniqueItem>
+    {
+        internal ThemeUnique(XElement xml) : base(ThemeType.Unique, xml, x => new ThemeUniqueItem(x)) { }
+    }
 
-        public int Count { get { return m_Items.Count; } }
-        public ThemeRangeItem this[int index] { get { return m_Items[index]; } }
+    public class ThemeRangeItem : ThemeStyleItem
+    {
+        internal ThemeRangeItem(XElement xml) : base(xml) { }
+    }
+
+    public class ThemeRange : ThemeItems<ThemeRangeItem>
+    {
+        internal ThemeRange(XElement xml) : base(ThemeType.Range, xml, x => new ThemeRangeItem(x)) { }
+    }
+
+    public class ThemeGridRangeItem : ThemeColorItem
+    {
+        internal ThemeGridRangeItem(XElement xml) : base(xml) { }
+    }
+
+    public class ThemeGridRange : ThemeItems<ThemeGridRangeItem>
+    {
+        internal ThemeGridRange(XElement xml) : base(ThemeType.GridRange, xml, x => new ThemeGridRangeItem(x)) { }
+    }
+
+    public class ThemeGridUniqueItem : ThemeColorItem
+    {
+        internal ThemeGridUniqueItem(XElement xml) : base(xml) { }
+    }
+
+    public class ThemeGridUnique : ThemeItems<ThemeGridUniqueItem>
+    {
+        internal ThemeGridUnique(XElement xml) : base(ThemeType.GridUnique, xml, x => new ThemeGridUniqueItem(x)) { }
     }
 
     public class ThemeGraphItem
@@ -138,78 +173,17 @@ namespace SuperMap.Mapping
         public GeoStyle UniformStyle { get; set; }
     }
 
-    public class ThemeGraph : Theme
+    /// <summary>
+    /// 统计专题图，GraphType 缺省为 Bar
+    /// </summary>
+    public class ThemeGraph : ThemeItems<ThemeGraphItem>
     {
-        private List<ThemeGraphItem> m_Items = new List<ThemeGraphItem>();
-
         internal ThemeGraph(XElement xml)
-            : base(ThemeType.Graph)
+            : base(ThemeType.Graph, xml, x => new ThemeGraphItem(x))
         {
-            GraphType = (ThemeGraphType)System.Enum.Parse(typeof(ThemeGraphType), (string)xml.Attribute("GraphType") ?? "Bar");
-            foreach (XElement xitem in xml.Elements("Item"))
-                m_Items.Add(new ThemeGraphItem(xitem));
+            GraphType = (ThemeGraphType)Enum.Parse(typeof(ThemeGraphType), (string)xml.Attribute("GraphType") ?? "Bar");
         }
 
         public ThemeGraphType GraphType { get; set; }
-        public int Count { get { return m_Items.Count; } }
-        public ThemeGraphItem this[int index] { get { return m_Items[index]; } }
-    }
-
-    public class ThemeGridRangeItem
-    {
-        internal ThemeGridRangeItem(XElement xml)
-        {
-            Caption = (string)xml.Attribute("Caption");
-            IsVisible = (bool?)xml.Attribute("Visible") ?? true;
-            Color = GeoStyle.ColorOf(xml, "Color", Color.Gray);
-        }
-
-        public string Caption { get; set; }
-        public bool IsVisible { get; set; }
-        public Color Color { get; set; }
-    }
-
-    public class ThemeGridRange : Theme
-    {
-        private List<ThemeGridRangeItem> m_Items = new List<ThemeGridRangeItem>();
-
-        internal ThemeGridRange(XElement xml)
-            : base(ThemeType.GridRange)
-        {
-            foreach (XElement xitem in xml.Elements("Item"))
-                m_Items.Add(new ThemeGridRangeItem(xitem));
-        }
-
-        public int Count { get { return m_Items.Count; } }
-        public ThemeGridRangeItem this[int index] { get { return m_Items[index]; } }
-    }
-
-    public class ThemeGridUniqueItem
-    {
-        internal ThemeGridUniqueItem(XElement xml)
-        {
-            Caption = (string)xml.Attribute("Caption");
-            IsVisible = (bool?)xml.Attribute("Visible") ?? true;
-            Color = GeoStyle.ColorOf(xml, "Color", Color.Gray);
-        }
-
-        public string Caption { get; set; }
-        public bool IsVisible { get; set; }
-        public Color Color { get; set; }
-    }
-
-    public class ThemeGridUnique : Theme
-    {
-        private List<ThemeGridUniqueItem> m_Items = new List<ThemeGridUniqueItem>();
-
-        internal ThemeGridUnique(XElement xml)
-            : base(ThemeType.GridUnique)
-        {
-            foreach (XElement xitem in xml.Elements("Item"))
-                m_Items.Add(new ThemeGridUniqueItem(xitem));
-        }
-
-        public int Count { get { return m_Items.Count; } }
-        public ThemeGridUniqueItem this[int index] { get { return m_Items[index]; } }
     }
 }

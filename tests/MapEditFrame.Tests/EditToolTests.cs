@@ -1,0 +1,153 @@
+using System.Windows.Forms;
+using Xunit;
+
+namespace MapEditFrame.Tests
+{
+    /// <summary>
+    /// 编辑菜单的编辑工具：打断、删除节点、旋转、修剪、连接
+    /// </summary>
+    public class EditToolTests
+    {
+        [Fact]
+        public void BreakSplitsLineAtFootOfPerpendicular()
+        {
+            using (Editor editor = new Editor())
+            {
+                editor.Menu("打断").PerformClick();
+                Assert.True(editor.Menu("打断").Checked);
+
+                editor.Click(50, 201);
+
+                Assert.Equal("2:100 100,100 300|3:220 200,300 250|4:0 200,50 200|5:50 200,150 200,200 200", editor.Shapes("Lines"));
+                Assert.Equal(1, editor.Bus.CurEditHistory.Count);
+                Assert.NotEqual(-1, editor.Map.Map.TrackingLayer.IndexOf("BreakLine1"));
+                Assert.NotEqual(-1, editor.Map.Map.TrackingLayer.IndexOf("BreakLine2"));
+            }
+        }
+
+        [Fact]
+        public void BreakBesideTheLineChangesNothing()
+        {
+            using (Editor editor = new Editor())
+            {
+                editor.Menu("打断").PerformClick();
+                editor.Click(202, 200);
+
+                Assert.Equal(1, editor.Map.Map.FindSelection(true).Length);
+                Assert.Contains("1:0 200,150 200,200 200", editor.Shapes("Lines"));
+                Assert.Equal(0, editor.Bus.CurEditHistory.Count);
+            }
+        }
+
+        [Fact]
+        public void DeleteVertexRemovesClickedVertexOfSelectedLine()
+        {
+            using (Editor editor = new Editor())
+            {
+                editor.Menu("删除节点").PerformClick();
+                editor.Click(75, 200);
+                editor.Click(150, 200);
+
+                Assert.Contains("1:0 200,200 200|", editor.Shapes("Lines"));
+                Assert.Equal(1, editor.Bus.CurEditHistory.Count);
+            }
+        }
+
+        [Fact]
+        public void DeleteVertexKeepsFirstVertexOfRegion()
+        {
+            using (Editor editor = new Editor(Editor.EditableOnly("面")))
+            {
+                editor.Menu("删除节点").PerformClick();
+                editor.Click(350, 350);
+                editor.Click(300, 300);
+                Assert.Equal("1:300 300,400 300,400 400,300 400", editor.Shapes("Regions"));
+
+                editor.Click(400, 300);
+                Assert.Equal("1:300 300,400 400,300 400", editor.Shapes("Regions"));
+            }
+        }
+
+        [Fact]
+        public void RotateTurnsSelectedObjectByReferenceLine()
+        {
+            using (Editor editor = new Editor())
+            {
+                editor.Tool("tspMnuMapSelect").PerformClick();
+                editor.Click(260, 225);
+                editor.Menu("旋转").PerformClick();
+
+                editor.Click(220, 200);
+                editor.Mouse("Move", 220, 260);
+                Assert.NotEqual(-1, editor.Map.Map.TrackingLayer.IndexOf("OffsetGeo"));
+                Assert.Contains("3:220 200,300 250", editor.Shapes("Lines"));
+
+                editor.DoubleClick(220, 260);
+
+                Assert.Contains("3:220 200,170 280", editor.Shapes("Lines"));
+                Assert.Equal(-1, editor.Map.Map.TrackingLayer.IndexOf("OffsetGeo"));
+                Assert.Equal(1, editor.Bus.CurEditHistory.Count);
+            }
+        }
+
+        [Theory]
+        [InlineData(100, 150, "100 200,100 300")]
+        [InlineData(100, 250, "100 100,100 200")]
+        public void TrimCutsCrossingLineOnClickedSide(double x, double y, string kept)
+        {
+            using (Editor editor = new Editor())
+            {
+                editor.Menu("修剪").PerformClick();
+                editor.Click(30, 200);
+                Assert.NotEqual(-1, editor.Map.Map.TrackingLayer.IndexOf("TrimBaseLine"));
+
+                editor.Click(x, y);
+
+                Assert.Contains("2:" + kept + "|", editor.Shapes("Lines"));
+                Assert.Equal(1, editor.Bus.CurEditHistory.Count);
+            }
+        }
+
+        [Fact]
+        public void LinkJoinsSecondLineIntoFirstAtNearestEnds()
+        {
+            using (Editor editor = new Editor())
+            {
+                editor.Menu("连接").PerformClick();
+                editor.Click(30, 200);
+                editor.Click(260, 225);
+
+                Assert.Equal("1:0 200,150 200,200 200,220 200,300 250|2:100 100,100 300", editor.Shapes("Lines"));
+                Assert.Equal(1, editor.Bus.CurEditHistory.Count);
+            }
+        }
+
+        [Fact]
+        public void LinkReversesBothLinesWhenHeadMeetsTail()
+        {
+            using (Editor editor = new Editor())
+            {
+                editor.Menu("连接").PerformClick();
+                editor.Click(260, 225);
+                editor.Click(30, 200);
+
+                Assert.Equal("2:100 100,100 300|3:300 250,220 200,200 200,150 200,0 200", editor.Shapes("Lines"));
+            }
+        }
+
+        [Fact]
+        public void LinkAfterCloseAndReopenJoinsTwoLinesOnce()
+        {
+            using (Editor editor = new Editor())
+            {
+                editor.Menu("关闭").PerformClick();
+                editor.OpenByMenu();
+                editor.Menu("连接").PerformClick();
+                editor.Click(30, 200);
+                editor.Click(260, 225);
+
+                Assert.Equal("1:0 200,150 200,200 200,220 200,300 250|2:100 100,100 300", editor.Shapes("Lines"));
+            }
+        }
+    }
+}
