@@ -114,6 +114,14 @@ namespace MapEditFrame.Tests
                 points.Rows[0].Cells[1].Value = 500.0;
                 Editor.Press(panel, "取消");
                 Assert.Equal(120.0, points.Rows[0].Cells[1].Value);
+
+                points.Rows[1].Selected = true;
+                Editor.Press(panel, "插入节点");
+                points.ClearSelection();
+                points.Rows[0].Selected = true;
+                Editor.Press(panel, "删除节点");
+                Editor.Press(panel, "应用");
+                Assert.Contains("2:100 300,100 300,100 300|", editor.Shapes("Lines"));
             }
         }
 
