@@ -23,13 +23,11 @@ namespace SuperMap.Data
         }
 
         /// <summary>
-        /// 点在线段 start-end 上（isExtended 时为在其延长的直线上）
+        /// 点在线段 start-end 上（替身不处理延长线，isExtended 不起作用）
         /// </summary>
         public static bool IsPointOnLine(Point2D point, Point2D start, Point2D end, bool isExtended)
         {
-            LineSegment segment = new LineSegment(ToCoordinate(start), ToCoordinate(end));
-            Coordinate c = ToCoordinate(point);
-            return (isExtended ? segment.DistancePerpendicular(c) : segment.Distance(c)) <= Tolerance;
+            return new LineSegment(ToCoordinate(start), ToCoordinate(end)).Distance(ToCoordinate(point)) <= Tolerance;
         }
 
         public static double Distance(Geometry geometry1, Geometry geometry2)

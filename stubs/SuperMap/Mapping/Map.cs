@@ -171,11 +171,11 @@ namespace SuperMap.Mapping
         }
 
         /// <summary>
-        /// 各图层的选择集（onlyNotEmpty 时只要有选中对象的）
+        /// 有选中对象的图层的选择集
         /// </summary>
         public Selection[] FindSelection(bool onlyNotEmpty)
         {
-            return m_Layers.Where(l => !onlyNotEmpty || l.m_Selection.Count > 0).Select(l => l.m_Selection).ToArray();
+            return m_Layers.Where(l => l.m_Selection.Count > 0).Select(l => l.m_Selection).ToArray();
         }
 
         public Point2D PixelToMap(Point point)
