@@ -78,13 +78,13 @@ namespace MapEditFrame.Tests
                 editor.Menu("旋转").PerformClick();
 
                 editor.Click(220, 200);
-                editor.Mouse("Move", 220, 260);
+                editor.Mouse("Move", 220, 140);
                 Assert.NotEqual(-1, editor.Map.Map.TrackingLayer.IndexOf("OffsetGeo"));
                 Assert.Contains("3:220 200,300 250", editor.Shapes("Lines"));
 
-                editor.DoubleClick(220, 260);
+                editor.DoubleClick(220, 140);
 
-                Assert.Contains("3:220 200,170 280", editor.Shapes("Lines"));
+                Assert.Contains("3:220 200,270 120", editor.Shapes("Lines"));
                 Assert.Equal(-1, editor.Map.Map.TrackingLayer.IndexOf("OffsetGeo"));
                 Assert.Equal(1, editor.Bus.CurEditHistory.Count);
             }
@@ -111,7 +111,8 @@ namespace MapEditFrame.Tests
         [Fact]
         public void LinkJoinsSecondLineIntoFirstAtNearestEnds()
         {
-            using (Editor editor = new Editor())
+            //两条线都在一个面之内，面画在它们之下
+            using (Editor editor = new Editor(Editor.Workspace.Replace("300 300 400 300 400 400 300 400", "-10 150 310 150 310 260 -10 260")))
             {
                 editor.Menu("连接").PerformClick();
                 editor.Click(30, 200);
@@ -119,6 +120,20 @@ namespace MapEditFrame.Tests
 
                 Assert.Equal("1:0 200,150 200,200 200,220 200,300 250|2:100 100,100 300", editor.Shapes("Lines"));
                 Assert.Equal(1, editor.Bus.CurEditHistory.Count);
+            }
+        }
+
+        [Fact]
+        public void LinkSameLineTwiceChangesNothing()
+        {
+            using (Editor editor = new Editor())
+            {
+                editor.Menu("连接").PerformClick();
+                editor.Click(30, 200);
+                editor.Click(30, 200);
+
+                Assert.Contains("1:0 200,150 200,200 200|", editor.Shapes("Lines"));
+                Assert.Equal(0, editor.Bus.CurEditHistory.Count);
             }
         }
 

@@ -166,6 +166,8 @@ namespace MapEditFrame.Tests
         {
             System.Drawing.Point p = Pixel(x, y);
             Raise(Map, "OnMouse" + what, new MouseEventArgs(button, clicks, p.X, p.Y, 0));
+            if (what == "Up")    //Mono 在松开之后送来同一点的移动
+                Raise(Map, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
         }
 
         public void Click(double x, double y, MouseButtons button = MouseButtons.Left)

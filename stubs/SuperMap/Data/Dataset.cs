@@ -161,6 +161,7 @@ namespace SuperMap.Data
     public class DatasetVector : Dataset
     {
         private FieldInfos m_FieldInfos;
+        internal int m_LastID = 0;    //曾有过的最大 SmID：新记录取其后的值，SmID 不再重用
 
         internal DatasetVector(Datasource datasource, XElement xml)
             : base(datasource, (string)xml.Attribute("Name"), (DatasetType)Enum.Parse(typeof(DatasetType), (string)xml.Attribute("Type")))
@@ -197,6 +198,7 @@ namespace SuperMap.Data
             {
                 Record record = new Record(m_FieldInfos.Count);
                 int id = (int)xrecord.Attribute("SmID");
+                m_LastID = Math.Max(m_LastID, id);
                 record.Values[0] = id;
                 for (int i = 1; i < m_FieldInfos.Count; i++)
                     record.Values[i] = (string)xrecord.Attribute(m_FieldInfos[i].Name);
@@ -351,14 +353,14 @@ namespace SuperMap.Data
         }
 
         /// <summary>
-        /// 写入编辑缓冲；新增的记录取得新的 SmID，记录集停在它上面
+        /// 写入编辑缓冲；新增的记录取得从未用过的 SmID，记录集停在它上面
         /// </summary>
         public bool Update()
         {
             if (m_Editing == null)
                 return false;
             Dictionary<int, Record> records = m_Dataset.Records;
-            int id = m_IsAdding ? records.Keys.DefaultIfEmpty(0).Max() + 1 : m_IDs[m_Position];
+            int id = m_IsAdding ? ++m_Dataset.m_LastID : m_IDs[m_Position];
             m_Editing.Values[0] = id;
             m_Editing.Geometry.ID = id;
             records[id] = m_Editing;

@@ -147,11 +147,6 @@ namespace SuperMap.Data
             return point.X >= m_Left && point.X <= m_Right && point.Y >= m_Bottom && point.Y <= m_Top;
         }
 
-        internal bool IntersectsWith(Rectangle2D other)
-        {
-            return other.m_Left <= m_Right && other.m_Right >= m_Left && other.m_Bottom <= m_Top && other.m_Top >= m_Bottom;
-        }
-
         /// <summary>
         /// 包含全部点的最小矩形
         /// </summary>

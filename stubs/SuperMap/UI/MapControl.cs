@@ -18,6 +18,7 @@ namespace SuperMap.UI
         private Action m_Action = Action.Null;
         private List<Point2D> m_Points = new List<Point2D>();    //正在跟踪的点
         private Point m_LastMouse = new Point(-1, -1);
+        private Point m_DownMouse;                               //左键按下的位置
         private bool m_HandlePressed = false;                    //本次按下落在编辑柄上
         private Geometry m_EditGeometry = null;                  //正在拖动节点的对象
         private DatasetVector m_EditDataset = null;
@@ -118,6 +119,8 @@ namespace SuperMap.UI
             Point last = m_LastMouse;
             m_LastMouse = e.Location;
             base.OnMouseMove(e);
+            if (e.Location == last)
+                return;    //Mono 在每次按下、松开之后送来同一点的移动：不算移动
             Point2D point = m_Map.PixelToMap(e.Location);
             bool dragging = e.Button == MouseButtons.Left;
             if (dragging && m_EditGeometry != null)
@@ -147,6 +150,7 @@ namespace SuperMap.UI
             if (e.Button != MouseButtons.Left)
                 return;
             Point2D point = m_Map.PixelToMap(e.Location);
+            m_DownMouse = e.Location;
             m_HandlePressed = m_Action == Action.VertexEdit && BeginVertexEdit(point);
             if (IsTrackingAction && e.Clicks == 1)
             {
@@ -174,8 +178,19 @@ namespace SuperMap.UI
                 m_Map.Refresh();
             else if (m_Action == Action.ZoomIn || m_Action == Action.ZoomOut)
             {
-                m_Map.Center = point;
-                m_Map.Scale *= m_Action == Action.ZoomIn ? 2 : 0.5;
+                Rectangle2D box = Rectangle2D.Of(new[] { m_Map.PixelToMap(m_DownMouse), point }), view = m_Map.ViewBounds;
+                if (Math.Abs(e.X - m_DownMouse.X) <= 4 && Math.Abs(e.Y - m_DownMouse.Y) <= 4)
+                {
+                    m_Map.Center = point;
+                    m_Map.Scale *= m_Action == Action.ZoomIn ? 2 : 0.5;
+                }
+                else if (m_Action == Action.ZoomIn)
+                    m_Map.ViewBounds = box;    //拉框放大：显示框的范围
+                else
+                {
+                    m_Map.Center = box.Center;    //拉框缩小：当前视图缩进框内
+                    m_Map.Scale *= Math.Max(box.Width / view.Width, box.Height / view.Height);
+                }
                 m_Map.Refresh();
             }
         }
@@ -205,7 +220,7 @@ namespace SuperMap.UI
 
         #region 选择
         /// <summary>
-        /// 点选：容限内最近的对象，空处则清空选择
+        /// 点选：容限内有对象的最上面的图层中最近的对象，空处则清空选择
         /// </summary>
         private void SelectAt(Point2D point)
         {
@@ -225,28 +240,38 @@ namespace SuperMap.UI
                         hitID = pair.Key;
                     }
                 }
+                if (hitLayer != null)
+                    break;
             }
-            SetSelection(hitLayer == null ? new Layer[0] : new[] { hitLayer }, id => id == hitID);
+            SetSelection(hitLayer == null ? new Layer[0] : new[] { hitLayer }, (id, geometry) => id == hitID);
         }
 
         /// <summary>
-        /// 范围选择：外接矩形与所画形状的外接矩形相交的对象
+        /// 用所画的形状选择：相交、包含对象或包含对象的内点（SelectionMode）
         /// </summary>
-        private void SelectIn(Rectangle2D bounds)
+        private void SelectIn(NetTopologySuite.Geometries.Geometry shape)
         {
-            SetSelection(m_Map.Layers.Where(l => l.IsVisible && l.IsSelectable), id => true, bounds);
+            SetSelection(m_Map.Layers.Where(l => l.IsVisible && l.IsSelectable), (id, geometry) =>
+            {
+                NetTopologySuite.Geometries.Geometry target = Geometrist.ToNts(geometry);
+                return SelectionMode == SelectionMode.Include ? shape.Covers(target)
+                    : SelectionMode == SelectionMode.ContainPoint ? shape.Covers(target.InteriorPoint) : shape.Intersects(target);
+            });
         }
 
-        private void SetSelection(IEnumerable<Layer> layers, Func<int, bool> match, Rectangle2D? bounds = null)
+        /// <summary>
+        /// 设置选择集；选中的对象有变化时才引发 GeometrySelectChanged
+        /// </summary>
+        private void SetSelection(IEnumerable<Layer> layers, Func<int, Geometry, bool> match)
         {
+            List<int>[] before = m_Map.Layers.Select(l => l.m_Selection.Existing.ToList()).ToArray();
             foreach (Layer layer in m_Map.Layers)
                 layer.m_Selection.m_IDs.Clear();
             foreach (Layer layer in layers)
-                layer.m_Selection.m_IDs.AddRange(layer.m_Selection.Dataset.Records
-                    .Where(p => match(p.Key) && (bounds == null || p.Value.Geometry.Bounds.IntersectsWith(bounds.Value))).Select(p => p.Key));
+                layer.m_Selection.m_IDs.AddRange(layer.m_Selection.Dataset.Records.Where(p => match(p.Key, p.Value.Geometry)).Select(p => p.Key));
             if (GeometrySelected != null)
                 GeometrySelected(this, new GeometrySelectedEventArgs());
-            if (GeometrySelectChanged != null)
+            if (GeometrySelectChanged != null && m_Map.Layers.Where((l, i) => !new HashSet<int>(before[i]).SetEquals(l.m_Selection.Existing)).Any())
                 GeometrySelectChanged(this, new GeometrySelectChangedEventArgs());
             Invalidate();
         }
@@ -254,12 +279,12 @@ namespace SuperMap.UI
 
         #region 编辑
         /// <summary>
-        /// 在唯一选中对象的节点上按下：引发 EditHandleBegin，未被取消则开始拖动该节点
+        /// 在可编辑图层唯一选中对象的节点上按下：引发 EditHandleBegin，未被取消则开始拖动该节点
         /// </summary>
         private bool BeginVertexEdit(Point2D point)
         {
             Selection[] selections = m_Map.FindSelection(true);
-            if (selections.Length != 1 || selections[0].Count != 1)
+            if (selections.Length != 1 || selections[0].Count != 1 || !m_Map.Layers.Any(l => l.IsEditable && l.m_Selection == selections[0]))
                 return false;
             Recordset recordset = selections[0].ToRecordset();
             Geometry geometry = recordset.GetGeometry();
@@ -386,7 +411,16 @@ namespace SuperMap.UI
             {
                 geometry = new GeoLine(points);
                 if (m_Action.ToString().StartsWith("Select"))
-                    SelectIn(m_Action == Action.SelectCircle ? CircleBounds(points) : geometry.Bounds);
+                {
+                    NetTopologySuite.Geometries.Geometry shape = Geometrist.ToNts(geometry);
+                    if (m_Action == Action.SelectCircle)    //第一点为圆心，最后一点在圆周上
+                        shape = Geometrist.ToNts(new GeoPoint(points[0])).Buffer(points[0].DistanceTo(points[points.Count - 1]));
+                    else if (m_Action == Action.SelectRectangle)
+                        shape = shape.Envelope;
+                    else if (m_Action == Action.SelectRegion && points.Count > 2)
+                        shape = Geometrist.ToNts(new GeoRegion(new[] { points }));
+                    SelectIn(shape);
+                }
             }
             else
             {
@@ -406,16 +440,6 @@ namespace SuperMap.UI
                 Tracked(this, new TrackedEventArgs(geometry));
             Invalidate();
         }
-
-        /// <summary>
-        /// 圆：第一点为圆心，最后一点在圆周上
-        /// </summary>
-        private static Rectangle2D CircleBounds(Point2Ds points)
-        {
-            Point2D center = points[0];
-            double r = center.DistanceTo(points[points.Count - 1]);
-            return new Rectangle2D(center.X - r, center.Y - r, center.X + r, center.Y + r);
-        }
         #endregion
 
         #region 绘制
@@ -428,8 +452,8 @@ namespace SuperMap.UI
             for (int i = m_Map.Layers.Count - 1; i >= 0; i--)
             {
                 Layer layer = m_Map.Layers[i];
-                if (!layer.IsVisible)
-                    continue;
+                if (!layer.IsVisible || (layer.MinVisibleScale > 0 && m_Map.Scale < layer.MinVisibleScale) || (layer.MaxVisibleScale > 0 && m_Map.Scale > layer.MaxVisibleScale))
+                    continue;    //只在可见比例尺范围内绘制（0 为不限）
                 List<int> selected = layer.m_Selection.m_IDs;
                 foreach (KeyValuePair<int, Record> pair in layer.m_Selection.Dataset.Records)
                 {
