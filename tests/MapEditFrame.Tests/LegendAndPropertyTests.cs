@@ -115,13 +115,13 @@ namespace MapEditFrame.Tests
                 Editor.Press(panel, "取消");
                 Assert.Equal(120.0, points.Rows[0].Cells[1].Value);
 
-                points.Rows[1].Selected = true;
+                points.Rows[0].Selected = true;
                 Editor.Press(panel, "插入节点");
                 points.ClearSelection();
-                points.Rows[0].Selected = true;
+                points.Rows[2].Selected = true;
                 Editor.Press(panel, "删除节点");
                 Editor.Press(panel, "应用");
-                Assert.Contains("2:100 300,100 300,100 300|", editor.Shapes("Lines"));
+                Assert.Contains("2:120 100,120 100,100 300|", editor.Shapes("Lines"));
             }
         }
 

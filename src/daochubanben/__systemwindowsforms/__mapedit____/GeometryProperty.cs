@@ -348,7 +348,7 @@ namespace MapEditFrame
 
                     if (e.ColumnIndex == 1)
                         temp1 = System.Convert.ToDouble(e.Value);
-                    else temp2 = System.Convert.ToDouble(e.Value);
+                    else if (e.ColumnIndex == 2) temp2 = System.Convert.ToDouble(e.Value);
 
                     tempGeoPoint.X = temp1;
                     tempGeoPoint.Y = temp2;
@@ -364,7 +364,7 @@ namespace MapEditFrame
 
                     if (e.ColumnIndex == 1)
                         temp1 = System.Convert.ToDouble(e.Value);
-                    else temp2 = System.Convert.ToDouble(e.Value);
+                    else if (e.ColumnIndex == 2) temp2 = System.Convert.ToDouble(e.Value);
 
                     tempGeoLine[g_currentSelectIndex][e.RowIndex] = new Point2D(temp1, temp2);
                 }
@@ -377,7 +377,7 @@ namespace MapEditFrame
 
                     if (e.ColumnIndex == 1)
                         temp1 = System.Convert.ToDouble(e.Value);
-                    else temp2 = System.Convert.ToDouble(e.Value);
+                    else if (e.ColumnIndex == 2) temp2 = System.Convert.ToDouble(e.Value);
 
                     tempGeoRegion[g_currentSelectIndex][e.RowIndex] = new Point2D(temp1, temp2);
                 }
