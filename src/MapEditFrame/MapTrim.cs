@@ -196,7 +196,7 @@ namespace MapEditFrame
                             corIndex = i;
                         }
 
-                        if (hitIndex == corIndex)
+                        if (hitIndex == corIndex && corIndex == i)
                         {
                             GeoPoint pStaticPoint = new GeoPoint(pPoints[0]);
                             double MouseClick2StaticPointDis = Geometrist.Distance(pStaticPoint, pPoint);

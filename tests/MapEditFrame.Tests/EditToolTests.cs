@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using SuperMap.Data;
 using Xunit;
 
 namespace MapEditFrame.Tests
@@ -19,9 +20,24 @@ namespace MapEditFrame.Tests
                 editor.Click(50, 201);
 
                 Assert.Equal("2:100 100,100 300|3:220 200,300 250|4:0 200,50 200|5:50 200,150 200,200 200", editor.Shapes("Lines"));
+                Assert.Equal("L1", editor.Dataset("Lines").Query("SmID=4", CursorType.Dynamic).GetFieldValue(1));
+                Assert.Equal("L1", editor.Dataset("Lines").Query("SmID=5", CursorType.Dynamic).GetFieldValue(1));
                 Assert.Equal(1, editor.Bus.CurEditHistory.Count);
                 Assert.NotEqual(-1, editor.Map.Map.TrackingLayer.IndexOf("BreakLine1"));
                 Assert.NotEqual(-1, editor.Map.Map.TrackingLayer.IndexOf("BreakLine2"));
+            }
+        }
+
+        [Fact]
+        public void BreakSplitsOnSegmentNearestClick()
+        {
+            //第一段上也有点击点的垂足，但点击在第三段旁
+            using (Editor editor = new Editor(Editor.Workspace.Replace("0 200 150 200 200 200", "0 200 150 200 150 300 0 300")))
+            {
+                editor.Menu("打断").PerformClick();
+                editor.Click(50, 299);
+
+                Assert.Contains("4:0 200,150 200,150 300,50 300|5:50 300,0 300", editor.Shapes("Lines"));
             }
         }
 
@@ -91,11 +107,12 @@ namespace MapEditFrame.Tests
         }
 
         [Theory]
-        [InlineData(100, 150, "100 200,100 300")]
-        [InlineData(100, 250, "100 100,100 200")]
-        public void TrimCutsCrossingLineOnClickedSide(double x, double y, string kept)
+        [InlineData(100, 150, "100 100 100 300", "100 200,100 300")]
+        [InlineData(100, 250, "100 100 100 300", "100 100,100 200")]
+        [InlineData(100, 150, "100 100 100 300 150 350", "100 200,100 300,150 350")]
+        public void TrimCutsCrossingLineOnClickedSide(double x, double y, string line, string kept)
         {
-            using (Editor editor = new Editor())
+            using (Editor editor = new Editor(Editor.Workspace.Replace("100 100 100 300", line)))
             {
                 editor.Menu("修剪").PerformClick();
                 editor.Click(30, 200);

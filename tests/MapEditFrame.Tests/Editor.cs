@@ -230,6 +230,35 @@ namespace MapEditFrame.Tests
         }
 
         /// <summary>
+        /// 执行 action，依次出现的各模态窗体分别点击文字开头为 buttons 中各项的按钮
+        /// </summary>
+        public static void Answers(System.Action action, params string[] buttons)
+        {
+            int answered = 0;
+            Form last = null;
+            Timer timer = new Timer();
+            timer.Interval = 50;
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => f.Modal && f != last);
+                if (dialog == null || answered == buttons.Length)
+                    return;
+                last = dialog;
+                Press(dialog, buttons[answered++]);
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+        }
+
+        /// <summary>
         /// 执行 action，出现的模态窗体点击文字开头为 button 的按钮
         /// </summary>
         public static string Answer(string button, System.Action action)

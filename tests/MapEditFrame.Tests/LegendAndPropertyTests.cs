@@ -126,6 +126,23 @@ namespace MapEditFrame.Tests
         }
 
         [Fact]
+        public void GeometryPropertyAppliesFieldToTextSelectedAfterLine()
+        {
+            using (Editor editor = new Editor(Editor.EditableOnly("文字")))
+            {
+                editor.Tool("tspMnuMapSelect").PerformClick();
+                editor.Click(100, 150);
+                editor.Click(20, 380);
+                GeometryProperty panel = editor.Find<GeometryProperty>();
+                DataGridView fields = (DataGridView)panel.Controls.Find("m_dataGridViewProperty", true)[0];
+                fields.Rows[1].Cells[1].Value = "题";
+                Editor.Press(panel, "应用");
+
+                Assert.Equal("题", editor.Dataset("Texts").Query("SmID=1", CursorType.Dynamic).GetFieldValue(1));
+            }
+        }
+
+        [Fact]
         public void GeometryPropertyKeepsSystemFieldAndOtherLayersReadOnly()
         {
             using (Editor editor = new Editor())

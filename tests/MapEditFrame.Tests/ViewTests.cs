@@ -78,6 +78,13 @@ namespace MapEditFrame.Tests
                 next.PerformClick();
                 Assert.False(next.Enabled);
                 Assert.Equal(farthest, editor.Map.Map.ViewBounds);
+
+                last.PerformClick();
+                Rectangle2D back = editor.Map.Map.ViewBounds;
+                editor.Click(100, 250);
+                Assert.False(next.Enabled);
+                last.PerformClick();
+                Assert.Equal(back, editor.Map.Map.ViewBounds);
             }
         }
 

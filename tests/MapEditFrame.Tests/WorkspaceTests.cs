@@ -104,6 +104,32 @@ namespace MapEditFrame.Tests
         }
 
         [Fact]
+        public void CloseAnsweredYesWhenSaveFailsKeepsWorkspaceAndEdits()
+        {
+            using (Editor editor = new Editor())
+            {
+                editor.Tool("tspMnuMapSelect").PerformClick();
+                editor.Click(100, 150);
+                editor.Key(Keys.Delete);
+                File.Delete(editor.FileName);
+                Directory.CreateDirectory(editor.FileName);    //工作空间文件无法写入
+                try
+                {
+                    Editor.Answers(() => editor.Menu("关闭").PerformClick(), "Yes", "OK");
+                    Editor.Answers(() => editor.Form.Close(), "Yes", "OK");
+
+                    Assert.True(editor.Form.Visible);
+                    Assert.Equal(4, editor.Find<MapLegendTreeView>().Nodes.Count);
+                    Assert.Equal(1, editor.Bus.CurEditHistory.Count);
+                }
+                finally
+                {
+                    Directory.Delete(editor.FileName);
+                }
+            }
+        }
+
+        [Fact]
         public void EditHistoryRecordsControlEditsAndDropsCancelledDelete()
         {
             using (Editor editor = new Editor())

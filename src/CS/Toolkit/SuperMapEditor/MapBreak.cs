@@ -131,8 +131,9 @@ namespace MapEditFrame
                 GeoLine  pGeoLine = pGeoBreak as GeoLine;
                 int index = -1;
                 Point2D breakPoint = new Point2D();
+                double minDistance = double.MaxValue;
 
-                // find point at selected line.
+                // find point at selected line, on the segment nearest to the click.
                 for (int i = 0; i < pGeoLine[0].Count - 1; i++)
                 {
                     Point2D p1 = pGeoLine[0][i];
@@ -140,12 +141,13 @@ namespace MapEditFrame
 
                     // point at line.
                     Point2D p = Geometrist.ComputePerpendicularPosition(m_MouseClickMapPoint, p1, p2);
+                    double distance = Geometrist.Distance(new GeoPoint(p), new GeoPoint(m_MouseClickMapPoint));
 
-                    if (Geometrist.IsPointOnLine(p, p1, p2, false))
+                    if (Geometrist.IsPointOnLine(p, p1, p2, false) && distance < minDistance)
                     {
                         index = i;
                         breakPoint = p;
-                        break;
+                        minDistance = distance;
                     }
                 }
 
@@ -173,10 +175,18 @@ namespace MapEditFrame
                 //进行编辑历史记录
                 m_CurEditorBus.RecordEditHistory(EditType.Delete, pGeoBreak.ID);
 
+                //保留原始对象的属性值，赋给两个新对象
+                FieldInfos pFieldInfos = pRecordset.GetFieldInfos();
+                object[] pValues = new object[pRecordset.FieldCount];
+                for (int i = 0; i < pValues.Length; i++)
+                    pValues[i] = pRecordset.GetFieldValue(i);
+
                 //原始几何删除
                 bool rd1 = pRecordset.Delete();
                 //线对象一增加
                 bool rd2 = pRecordset.AddNew(lineOne);
+                for (int i = 0; i < pValues.Length; i++)
+                    if (!pFieldInfos[i].IsSystemField) pRecordset.SetFieldValue(pFieldInfos[i].Name, pValues[i]);
                 pRecordset.Update();
 
                 //进行编辑历史记录
@@ -184,6 +194,8 @@ namespace MapEditFrame
 
                 //线对象二增加
                 bool rd3 = pRecordset.AddNew(lineTwo);
+                for (int i = 0; i < pValues.Length; i++)
+                    if (!pFieldInfos[i].IsSystemField) pRecordset.SetFieldValue(pFieldInfos[i].Name, pValues[i]);
                 pRecordset.Update();
 
                 //进行编辑历史记录

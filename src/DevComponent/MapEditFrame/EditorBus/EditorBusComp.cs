@@ -333,6 +333,7 @@ namespace MapEditFrame
 							if(blnSave == DialogResult.Yes)
 							{
 								bool blnOK = SaveWorkspaceFile();
+								if (!blnOK) return DialogResult.Cancel;    //保存失败时不关闭，保留编辑版本
 							}
 							else if (blnSave == DialogResult.Cancel)
 							{
@@ -413,6 +414,7 @@ namespace MapEditFrame
 							if(blnSave == DialogResult.Yes)
 							{
 								bool blnOK = SaveWorkspaceFile();
+								if (!blnOK) return DialogResult.Cancel;    //保存失败时不关闭，保留编辑版本
 							}
 							else if (blnSave == DialogResult.Cancel)
 							{

@@ -165,6 +165,7 @@ namespace MapEditFrame
                 this.m_dataGridViewPoints.ReadOnly = !m_CanEdit;
 
                 Geometry tempGeo = recordset.GetGeometry();
+                this.m_CurEditGeo = tempGeo;    //其他类型的对象也不再沿用前一个对象
                 if (tempGeo is GeoLine)
                 {
                     this.m_CurEditGeo = tempGeo;

@@ -418,6 +418,12 @@ namespace MapEditFrame
                 //视图切换只有两种情况，上一视图和下一视图
                 if( m_viewState != "last" && m_viewState != "next" )
                 {
+                    //退回之后的新视图取代其后的各视图
+                    if( m_extentNowIndex < m_extents.Count - 1 )
+                    {
+                        m_extents.RemoveRange( m_extentNowIndex + 1, m_extents.Count - m_extentNowIndex - 1 );
+                        m_tsbNextView.Enabled = false;
+                    }
                     if( m_extents.Count < m_extentRecordsMax )
                     {
                         m_extents.Add( m_CurEditorBus.CurMapControl.Map.ViewBounds );
