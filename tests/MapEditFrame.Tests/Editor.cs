@@ -199,22 +199,26 @@ namespace MapEditFrame.Tests
 
         #region 对话框
         /// <summary>
-        /// 执行 action，其间出现的模态窗体交给 respond；返回其文字（消息框为消息内容），没有出现为 null
+        /// 执行 action，其间依次出现的模态窗体交给 respond 的各项；返回第一个的文字（消息框为消息内容），没有出现为 null
         /// </summary>
-        public static string Modal(System.Action action, Action<Form> respond)
+        public static string Modal(System.Action action, params Action<Form>[] respond)
         {
             string seen = null;
+            int answered = 0;
+            Form last = null;
             Timer timer = new Timer();
             timer.Interval = 50;
             timer.Tick += (s, e) =>
             {
-                Form dialog = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => f.Modal);
+                Form dialog = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => f.Modal && f != last);
                 if (dialog == null)
                     return;
-                timer.Stop();
+                last = dialog;
+                if (++answered == respond.Length)
+                    timer.Stop();
                 System.Reflection.FieldInfo message = dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                seen = message == null ? dialog.Text : (string)message.GetValue(dialog);
-                respond(dialog);
+                seen = seen ?? (message == null ? dialog.Text : (string)message.GetValue(dialog));
+                respond[answered - 1](dialog);
             };
             timer.Start();
             try
@@ -234,28 +238,7 @@ namespace MapEditFrame.Tests
         /// </summary>
         public static void Answers(System.Action action, params string[] buttons)
         {
-            int answered = 0;
-            Form last = null;
-            Timer timer = new Timer();
-            timer.Interval = 50;
-            timer.Tick += (s, e) =>
-            {
-                Form dialog = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => f.Modal && f != last);
-                if (dialog == null || answered == buttons.Length)
-                    return;
-                last = dialog;
-                Press(dialog, buttons[answered++]);
-            };
-            timer.Start();
-            try
-            {
-                action();
-            }
-            finally
-            {
-                timer.Stop();
-                timer.Dispose();
-            }
+            Modal(action, buttons.Select(b => (Action<Form>)(f => Press(f, b))).ToArray());
         }
 
         /// <summary>
