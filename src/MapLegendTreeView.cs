@@ -6,16 +6,6 @@ using System.Windows.Forms;
 using SuperMap.UI;
 using SuperMap.Data;
 using SuperMap.Mapping;
-using Graph = SuperMap.Mapping.ThemeGraph;
-using GraphItem = SuperMap.Mapping.ThemeGraphItem;
-using GridRange = SuperMap.Mapping.ThemeGridRange;
-using GridRangeItem = SuperMap.Mapping.ThemeGridRangeItem;
-using GridUnique = SuperMap.Mapping.ThemeGridUnique;
-using GridUniqueItem = SuperMap.Mapping.ThemeGridUniqueItem;
-using VectorRange = SuperMap.Mapping.ThemeRange;
-using VectorRangeItem = SuperMap.Mapping.ThemeRangeItem;
-using VectorUnique = SuperMap.Mapping.ThemeUnique;
-using VectorUniqueItem = SuperMap.Mapping.ThemeUniqueItem;
 
 namespace MapEditFrame
 {
@@ -371,13 +361,13 @@ namespace MapEditFrame
         #endregion
 
         #region 地图打开和关闭
-        private void m_CurMap_Closed(object sender, SuperMap.UI.MapClosedEventArgs e)
+        private void CurMap_Closed(object sender, SuperMap.UI.MapClosedEventArgs e)
         {
             this.Nodes.Clear();
             this.m_CurEditableLayer = null;
         }
 
-        private void m_CurMap_Opened(object sender, SuperMap.UI.MapOpenedEventArgs e)
+        private void CurMap_Opened(object sender, SuperMap.UI.MapOpenedEventArgs e)
         {
             try
             {
@@ -400,15 +390,15 @@ namespace MapEditFrame
         {
             if (m_CurEditorBus.CurMapControl != null)
             {
-                m_CurEditorBus.CurMapControl.Map.Opened -= m_CurMap_Opened;
-                m_CurEditorBus.CurMapControl.Map.Closed -= m_CurMap_Closed;
+                m_CurEditorBus.CurMapControl.Map.Opened -= CurMap_Opened;
+                m_CurEditorBus.CurMapControl.Map.Closed -= CurMap_Closed;
             }
 
         }
         private void CurWorkspace_Opened(object sender, WorkspaceOpenedEventArgs e)
         {
-            m_CurEditorBus.CurMapControl.Map.Opened += m_CurMap_Opened;
-            m_CurEditorBus.CurMapControl.Map.Closed += m_CurMap_Closed;
+            m_CurEditorBus.CurMapControl.Map.Opened += CurMap_Opened;
+            m_CurEditorBus.CurMapControl.Map.Closed += CurMap_Closed;
         }
 
         /// <summary>
@@ -424,13 +414,13 @@ namespace MapEditFrame
                 {
                     if (e.State!= TreeNodeStates.Selected)
                     {
-                        Rectangle no_color_rec = e.Bounds;
-                        Rectangle rec = new Rectangle(no_color_rec.Location, new Size(16 * 4, 16));
+                        Rectangle textBackRec = e.Bounds;
+                        Rectangle rec = new Rectangle(textBackRec.Location, new Size(16 * 4, 16));
                         e.Graphics.FillRectangle(Brushes.White, rec);
-                        no_color_rec.Offset(16 * 4, 0);
+                        textBackRec.Offset(16 * 4, 0);
                         Color background_color = Color.FromArgb(49, 106, 197);
                         Brush background_brush = new SolidBrush(background_color);
-                        e.Graphics.FillRectangle(background_brush, no_color_rec);
+                        e.Graphics.FillRectangle(background_brush, textBackRec);
                         background_brush.Dispose();
                     }
                     else
@@ -442,14 +432,14 @@ namespace MapEditFrame
 
                     Layer curLayer = (Layer)e.Node.Tag;
 
-                    Rectangle rec1 = new Rectangle(e.Bounds.Location, new Size(16, 16));
+                    Rectangle slotRec = new Rectangle(e.Bounds.Location, new Size(16, 16));
                     if (curLayer.Theme == null)
                     {
-                        DrawLayerStyle(curLayer, e.Graphics, rec1);
+                        DrawLayerStyle(curLayer, e.Graphics, slotRec);
                     }
                     else
                     {
-                        DrawThemeStyle(curLayer, e.Graphics, rec1);
+                        DrawThemeStyle(curLayer, e.Graphics, slotRec);
                     }
                     if (curLayer.IsVisible)
                     {
@@ -457,43 +447,42 @@ namespace MapEditFrame
                     }
 
                     //绘制图层可选择，可捕捉，可编辑状态
-                    rec1.Offset(16, 0);
+                    slotRec.Offset(16, 0);
                     if (curLayer.IsSelectable)
                     {
-                        e.Graphics.DrawIcon(ResMapLegend.Select, rec1);
+                        e.Graphics.DrawIcon(ResMapLegend.Select, slotRec);
                     }
                     else
                     {
-                        e.Graphics.DrawIcon(ResMapLegend.UnSelect, rec1);
+                        e.Graphics.DrawIcon(ResMapLegend.UnSelect, slotRec);
                     }
-                    rec1.Offset(16, 0);
+                    slotRec.Offset(16, 0);
                     if (curLayer.IsSnapable)
                     {
-                        e.Graphics.DrawIcon(ResMapLegend.Snap, rec1);
+                        e.Graphics.DrawIcon(ResMapLegend.Snap, slotRec);
                     }
                     else
                     {
-                        e.Graphics.DrawIcon(ResMapLegend.UnSnap, rec1);
+                        e.Graphics.DrawIcon(ResMapLegend.UnSnap, slotRec);
                     }
-                    rec1.Offset(16, 0);
+                    slotRec.Offset(16, 0);
                     if (curLayer.IsEditable)
                     {
-                        e.Graphics.DrawIcon(ResMapLegend.Edit, rec1);
+                        e.Graphics.DrawIcon(ResMapLegend.Edit, slotRec);
                     }
                     else
                     {
-                        e.Graphics.DrawIcon(ResMapLegend.UnEdit, rec1);
+                        e.Graphics.DrawIcon(ResMapLegend.UnEdit, slotRec);
                     }
 
-                    rec1.Offset(16, 0);
-                    PointF textlocation = new PointF(rec1.Location.X, rec1.Location.Y);
+                    slotRec.Offset(16, 0);
                     if (e.State!=TreeNodeStates.Selected)
                     {
-                        e.Graphics.DrawString(e.Node.Text, this.Font, Brushes.White, rec1.Location);
+                        e.Graphics.DrawString(e.Node.Text, this.Font, Brushes.White, slotRec.Location);
                     }
                     else
                     {
-                        e.Graphics.DrawString(e.Node.Text, this.Font, Brushes.Black, rec1.Location);
+                        e.Graphics.DrawString(e.Node.Text, this.Font, Brushes.Black, slotRec.Location);
                     }
                     
                     if (m_CurEditableLayer==null || m_CurEditableLayer.Name != m_CurEditorBus.CurMapControl.ActiveEditableLayer.Name)
@@ -533,22 +522,22 @@ namespace MapEditFrame
                     else if (e.Button == MouseButtons.Left)
                     {
                         Layer curLayer = (Layer)node.Tag;
-                        Rectangle rec1 = new Rectangle(node.Bounds.Location, new Size(16, 16));
-                        rec1.Offset(16, 0);
+                        Rectangle slotRec = new Rectangle(node.Bounds.Location, new Size(16, 16));
+                        slotRec.Offset(16, 0);
                         //可选择
-                        if (rec1.Contains(e.X, e.Y))
+                        if (slotRec.Contains(e.X, e.Y))
                         {
                             curLayer.IsSelectable = !(curLayer.IsSelectable);
                         }
-                        rec1.Offset(16, 0);
+                        slotRec.Offset(16, 0);
                         //可捕捉
-                        if (rec1.Contains(e.X, e.Y))
+                        if (slotRec.Contains(e.X, e.Y))
                         {
                             curLayer.IsSnapable = !(curLayer.IsSnapable);
                         }
-                        rec1.Offset(16, 0);
+                        slotRec.Offset(16, 0);
                         //可编辑
-                        if (rec1.Contains(e.X, e.Y))
+                        if (slotRec.Contains(e.X, e.Y))
                         {
                             curLayer.IsEditable = !(curLayer.IsEditable);
                         }
@@ -615,9 +604,9 @@ namespace MapEditFrame
                         }
                         else
                         {
-                            LayerSettingVector layersettting = pLayer.AdditionalSetting as LayerSettingVector;
-                            Bitmap images = DrawGeoStyle(pLayer.Dataset.Type, this.m_CurEditorBus.CurWorkspace.Resources, layersettting.Style, 100, 100);
-                            LegendImageList.Images.Add("Default", images);
+                            LayerSettingVector vectorSetting = pLayer.AdditionalSetting as LayerSettingVector;
+                            Bitmap defaultImage = DrawGeoStyle(pLayer.Dataset.Type, this.m_CurEditorBus.CurWorkspace.Resources, vectorSetting.Style, 100, 100);
+                            LegendImageList.Images.Add("Default", defaultImage);
                             m_LegendListView.Items.Add("默认符号", "Default").Checked = pLayer.IsVisible;
                         }
                     }
@@ -649,36 +638,36 @@ namespace MapEditFrame
                         //统计专题图
                         case ThemeType.Graph:
                             m_LegendListView.CheckBoxes = false;
-                            Graph graph = (Graph)pLayer.Theme;
-                            Bitmap pImage1 = null;
+                            ThemeGraph graph = (ThemeGraph)pLayer.Theme;
+                            Bitmap graphItemImage = null;
                             for (int i = 0; i < graph.Count; i++)
                             {
-                                GraphItem GraphIT = graph[i];
-                                pImage1 = DrawGeoStyle(pLayer.Dataset.Type, this.m_CurEditorBus.CurWorkspace.Resources, GraphIT.UniformStyle, 100, 100);
-                                LegendImageList.Images.Add(i.ToString(), pImage1);
-                                m_LegendListView.Items.Add(GraphIT.Caption, i.ToString());
+                                ThemeGraphItem graphItem = graph[i];
+                                graphItemImage = DrawGeoStyle(pLayer.Dataset.Type, this.m_CurEditorBus.CurWorkspace.Resources, graphItem.UniformStyle, 100, 100);
+                                LegendImageList.Images.Add(i.ToString(), graphItemImage);
+                                m_LegendListView.Items.Add(graphItem.Caption, i.ToString());
                             }
                             break;
                         //栅格分段专题图
                         case ThemeType.GridRange:
-                            GridRange gridrange = (GridRange)pLayer.Theme;
+                            ThemeGridRange gridrange = (ThemeGridRange)pLayer.Theme;
                             for (int i = 0; i < gridrange.Count; i++)
                             {
-                                GridRangeItem gridrangeItem = gridrange[i];
-                                Bitmap pImage2 = DrawColorStyle(gridrangeItem.Color, 100, 100);
-                                LegendImageList.Images.Add(i.ToString(), pImage2);
+                                ThemeGridRangeItem gridrangeItem = gridrange[i];
+                                Bitmap itemImage = DrawColorStyle(gridrangeItem.Color, 100, 100);
+                                LegendImageList.Images.Add(i.ToString(), itemImage);
                                 m_LegendListView.Items.Add(gridrangeItem.Caption, i.ToString()).Checked = gridrangeItem.IsVisible;
                             }
                             break;
                         //栅格单值专题图
                         case ThemeType.GridUnique:
-                            GridUnique gridunique = (GridUnique)pLayer.Theme;
+                            ThemeGridUnique gridunique = (ThemeGridUnique)pLayer.Theme;
                             for (int i = 0; i < gridunique.Count; i++)
                             {
-                                GridUniqueItem gridUnique = gridunique[i];
-                                Bitmap images1 = DrawColorStyle(gridUnique.Color, 100, 100);
-                                LegendImageList.Images.Add(i.ToString(), images1);
-                                m_LegendListView.Items.Add(gridUnique.Caption, i.ToString()).Checked = gridUnique.IsVisible;
+                                ThemeGridUniqueItem gridUniqueItem = gridunique[i];
+                                Bitmap itemImage = DrawColorStyle(gridUniqueItem.Color, 100, 100);
+                                LegendImageList.Images.Add(i.ToString(), itemImage);
+                                m_LegendListView.Items.Add(gridUniqueItem.Caption, i.ToString()).Checked = gridUniqueItem.IsVisible;
                             }
                             break;
                         //标签专题图
@@ -687,23 +676,23 @@ namespace MapEditFrame
                             break;
                         //矢量分段专题图
                         case ThemeType.Range:
-                            VectorRange vectorRange = (VectorRange)pLayer.Theme;
+                            ThemeRange vectorRange = (ThemeRange)pLayer.Theme;
                             for (int i = 0; i < vectorRange.Count; i++)
                             {
-                                VectorRangeItem vectorItem = vectorRange[i];
-                                Bitmap pImage3 = DrawGeoStyle(pLayer.Dataset.Type, this.m_CurEditorBus.CurWorkspace.Resources, vectorItem.Style,  100, 100);
-                                LegendImageList.Images.Add(i.ToString(), pImage3);
+                                ThemeRangeItem vectorItem = vectorRange[i];
+                                Bitmap itemImage = DrawGeoStyle(pLayer.Dataset.Type, this.m_CurEditorBus.CurWorkspace.Resources, vectorItem.Style,  100, 100);
+                                LegendImageList.Images.Add(i.ToString(), itemImage);
                                 m_LegendListView.Items.Add(vectorItem.Caption, i.ToString()).Checked = vectorItem.IsVisible;
                             }
                             break;
                         //矢量单值专题图
                         case ThemeType.Unique:
-                            VectorUnique vectorunique = (VectorUnique)pLayer.Theme;                            
+                            ThemeUnique vectorunique = (ThemeUnique)pLayer.Theme;                            
                             for (int i = 0; i < vectorunique.Count; i++)
                             {
-                                VectorUniqueItem vectorItem = vectorunique[i];
-                                Bitmap pImage3 = DrawGeoStyle(pLayer.Dataset.Type, this.m_CurEditorBus.CurWorkspace.Resources, vectorItem.Style,  100, 100);
-                                LegendImageList.Images.Add(i.ToString(), pImage3);
+                                ThemeUniqueItem vectorItem = vectorunique[i];
+                                Bitmap itemImage = DrawGeoStyle(pLayer.Dataset.Type, this.m_CurEditorBus.CurWorkspace.Resources, vectorItem.Style,  100, 100);
+                                LegendImageList.Images.Add(i.ToString(), itemImage);
                                 m_LegendListView.Items.Add(vectorItem.Caption, i.ToString()).Checked = vectorItem.IsVisible;
                             }
                             break;
