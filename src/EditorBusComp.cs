@@ -287,10 +287,10 @@ namespace MapEditFrame
 					{
 						VerManager.CreateVersion("MapEditVersion",VerManager.RootVersion.Name,"编辑框架使用的编辑版本。");
 					}
-					bool blnSwOK = VerManager.SwitchVersion("MapEditVersion");
+					VerManager.SwitchVersion("MapEditVersion");
 					foreach(SuperMap.Data.Dataset CurDataset in m_CurWorkspace.Datasources[0].Datasets)
 					{
-						bool blnOK = VerManager.RegisterDataset(CurDataset);
+						VerManager.RegisterDataset(CurDataset);
 					}
 				}
 				
@@ -329,13 +329,13 @@ namespace MapEditFrame
 					{
 						if(m_CurEditHistory.CanUndo == true)
 						{
-							DialogResult  blnSave = MessageBox.Show("地图已经修改，是否保存？",Application.ProductName,MessageBoxButtons.YesNoCancel,MessageBoxIcon.Question);
-							if(blnSave == DialogResult.Yes)
+							DialogResult  drSave = MessageBox.Show("地图已经修改，是否保存？",Application.ProductName,MessageBoxButtons.YesNoCancel,MessageBoxIcon.Question);
+							if(drSave == DialogResult.Yes)
 							{
 								bool blnOK = SaveWorkspaceFile();
 								if (!blnOK) return DialogResult.Cancel;    //保存失败时不关闭，保留编辑版本
 							}
-							else if (blnSave == DialogResult.Cancel)
+							else if (drSave == DialogResult.Cancel)
 							{
 								return DialogResult.Cancel;
 							}
@@ -374,14 +374,14 @@ namespace MapEditFrame
 					//修改数据为检入
 					foreach(SuperMap.Data.Dataset CurDataset in m_CurWorkspace.Datasources[0].Datasets)
 					{
-						bool blnSaved = VerManager.SaveVersion(CurDataset);
+						VerManager.SaveVersion(CurDataset);
 						int[] ConflictedIds = VerManager.Reconcile(CurDataset, VerManager.RootVersion.Name, SuperMap.Data.VersionConflictOption.Mine);
 						if(ConflictedIds.Length > 0)
 						{
 							foreach(int ThisID in ConflictedIds)
 								VerManager.TransactConflict(CurDataset, ThisID, SuperMap.Data.VersionConflictOption.Mine);
 						}
-						bool blnCommit= VerManager.Commit(CurDataset);
+						VerManager.Commit(CurDataset);
 					}
 				}
 				
@@ -410,24 +410,24 @@ namespace MapEditFrame
 					{
 						if(m_CurEditHistory.CanUndo == true)
 						{
-							DialogResult  blnSave = MessageBox.Show("地图已经修改，是否保存？",Application.ProductName,MessageBoxButtons.YesNoCancel ,MessageBoxIcon.Question);
-							if(blnSave == DialogResult.Yes)
+							DialogResult  drSave = MessageBox.Show("地图已经修改，是否保存？",Application.ProductName,MessageBoxButtons.YesNoCancel ,MessageBoxIcon.Question);
+							if(drSave == DialogResult.Yes)
 							{
 								bool blnOK = SaveWorkspaceFile();
 								if (!blnOK) return DialogResult.Cancel;    //保存失败时不关闭，保留编辑版本
 							}
-							else if (blnSave == DialogResult.Cancel)
+							else if (drSave == DialogResult.Cancel)
 							{
 								return DialogResult.Cancel;
 							}
-							else if(blnSave == DialogResult.No)
+							else if(drSave == DialogResult.No)
 							{
 								m_CurEditHistory.Clear();
 								if(EditHistoryChanged != null)EditHistoryChanged();
 							}
 						}
 						VerManager.SwitchVersion(VerManager.RootVersion.Name);
-						bool blnOk = VerManager.DeleteVersion("MapEditVersion");
+						VerManager.DeleteVersion("MapEditVersion");
 					}
 
 				DetachMapControl();
@@ -524,15 +524,15 @@ namespace MapEditFrame
 			this.m_CurMapControl.Tracking +=  new
                 SuperMap.UI.TrackingEventHandler(this.m_CurMapControl_Tracking);
 
-			((Control)this.m_CurMapControl).MouseDown +=  new
+			this.m_CurMapControl.MouseDown +=  new
 				System.Windows.Forms.MouseEventHandler(this.m_CurMapControl_MouseDown);
-			((Control)this.m_CurMapControl).MouseMove +=  new
+			this.m_CurMapControl.MouseMove +=  new
 				System.Windows.Forms.MouseEventHandler(this.m_CurMapControl_MouseMove);
-			((Control)this.m_CurMapControl).MouseUp +=  new
+			this.m_CurMapControl.MouseUp +=  new
 				System.Windows.Forms.MouseEventHandler(this.m_CurMapControl_MouseUp);
-			((Control)this.m_CurMapControl).MouseWheel +=  new
+			this.m_CurMapControl.MouseWheel +=  new
 				System.Windows.Forms.MouseEventHandler(this.m_CurMapControl_MouseWheel);
-			((Control)this.m_CurMapControl).KeyDown +=  new
+			this.m_CurMapControl.KeyDown +=  new
 				System.Windows.Forms.KeyEventHandler(this.m_CurMapControl_KeyDown);
 		}
 		//分离MapControl消息处理
@@ -572,15 +572,15 @@ namespace MapEditFrame
 			this.m_CurMapControl.Tracking -=  new
                 SuperMap.UI.TrackingEventHandler(this.m_CurMapControl_Tracking);
 
-			((Control)this.m_CurMapControl).MouseDown -=  new
+			this.m_CurMapControl.MouseDown -=  new
 				System.Windows.Forms.MouseEventHandler(this.m_CurMapControl_MouseDown);
-			((Control)this.m_CurMapControl).MouseMove -=  new
+			this.m_CurMapControl.MouseMove -=  new
 				System.Windows.Forms.MouseEventHandler(this.m_CurMapControl_MouseMove);
-			((Control)this.m_CurMapControl).MouseUp -=  new
+			this.m_CurMapControl.MouseUp -=  new
 				System.Windows.Forms.MouseEventHandler(this.m_CurMapControl_MouseUp);
-			((Control)this.m_CurMapControl).MouseWheel -=  new
+			this.m_CurMapControl.MouseWheel -=  new
 				System.Windows.Forms.MouseEventHandler(this.m_CurMapControl_MouseWheel);
-			((Control)this.m_CurMapControl).KeyDown -=  new
+			this.m_CurMapControl.KeyDown -=  new
 				System.Windows.Forms.KeyEventHandler(this.m_CurMapControl_KeyDown);
 		}
 

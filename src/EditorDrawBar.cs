@@ -153,8 +153,7 @@ namespace MapEditFrame
             {
                 if (strTip == "") strTip = strChsName;
 
-                EditorTool pEditorTool = new EditorTool(strEnName, strChsName, strTip, imgIcon, colorTransparent, action);
-                IEditorCommand pEditorCmd = pEditorTool;
+                IEditorCommand pEditorCmd = new EditorTool(strEnName, strChsName, strTip, imgIcon, colorTransparent, action);
 
                 ToolStripButton toolStripButton = new ToolStripButton(pEditorCmd.ChsName);
                 toolStripButton.Name = "tsb" + pEditorCmd.EnName;
@@ -221,8 +220,8 @@ namespace MapEditFrame
                     m_CurEditorBus.CurMapControl.TrackMode = SuperMap.UI.TrackMode.Edit; //默认设为矢量对象编辑模式
 
                 ToolStripItem clickedItem = sender as ToolStripItem;
-                EditorToolBase currIEdCmd = clickedItem.Tag as EditorToolBase; 
-                m_CurEditorBus.CurEditorTool = currIEdCmd;
+                EditorToolBase clickedTool = clickedItem.Tag as EditorToolBase; 
+                m_CurEditorBus.CurEditorTool = clickedTool;
             }
             catch (Exception)
             {

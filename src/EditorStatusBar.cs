@@ -267,12 +267,12 @@ namespace MapEditFrame
             {
                 if( this.m_CurEditorBus.CurMapControl.Map != null )
                 {
-                    string sTemp = m_tspcbxMapScale.Text;
+                    string sScaleDenominator = m_tspcbxMapScale.Text;
                     if( m_tspcbxMapScale.Text.Contains( ":" ) == true )
-                        sTemp = sTemp.Substring( 2, sTemp.Length - 2 );
+                        sScaleDenominator = sScaleDenominator.Substring( 2, sScaleDenominator.Length - 2 );
 
                     double dScale = 0;
-                    if( double.TryParse( sTemp, out dScale ) == true )
+                    if( double.TryParse( sScaleDenominator, out dScale ) == true )
                     {
                         dScale = 1 / (dScale);
                         m_CurEditorBus.CurMapControl.Map.Scale = dScale;
@@ -292,12 +292,12 @@ namespace MapEditFrame
             {
                 if( this.m_CurEditorBus.CurMapControl.Map != null && e.KeyCode == Keys.Enter )
                 {
-                    string sTemp = m_tspcbxMapScale.Text;
+                    string sScaleDenominator = m_tspcbxMapScale.Text;
                     if( m_tspcbxMapScale.Text.Contains( ":" ) == true )
-                        sTemp = sTemp.Substring( 2, sTemp.Length - 2 );
+                        sScaleDenominator = sScaleDenominator.Substring( 2, sScaleDenominator.Length - 2 );
 
                     double dScale = 0;
-                    if( Double.TryParse( sTemp, out dScale ) == true )
+                    if( Double.TryParse( sScaleDenominator, out dScale ) == true )
                     {
                         dScale = 1 / (dScale);
                         m_CurEditorBus.CurMapControl.Map.Scale = dScale;

@@ -101,7 +101,7 @@ namespace MapEditFrame
         private int m_extentRecordsMax = 100;  //视图前后翻记录最大数
         private int m_extentNowIndex = 0;  //当前视图
         private string m_viewState = string.Empty;  //视图状态（上一/下视图、视图/加载数据）
-        private Rectangle2D m_PreRectangcle;  //上次视图范围
+        private Rectangle2D m_PreRectangle;  //上次视图范围
 
         #endregion
 
@@ -160,8 +160,8 @@ namespace MapEditFrame
                 /* 生成"漫游"工具(下拉菜单) */
                 EditorTool tlPan = new EditorTool( "MapPan", "漫游", "在地图中漫游或者实时漫游。", ResViewTools.Pan, Color.Transparent, SuperMap.UI.Action.Pan );
                 m_tspddbPan = CreateDropDownButton( tlPan );
-                EditorTool tlPnuPan = new EditorTool( "MapPan", "漫游", "通过点击鼠标左键不放来漫游地图。", ResViewTools.Pan, Color.Transparent, SuperMap.UI.Action.Pan );
-                m_tspMnuPan = CreateToolStripMenuItem( tlPnuPan );
+                EditorTool tlTSpMnuPan = new EditorTool( "MapPan", "漫游", "通过点击鼠标左键不放来漫游地图。", ResViewTools.Pan, Color.Transparent, SuperMap.UI.Action.Pan );
+                m_tspMnuPan = CreateToolStripMenuItem( tlTSpMnuPan );
                 EditorTool tlPanSyn = new EditorTool( "MapPanSyn", "实时漫游", "在漫游的过程中地图即时刷新。", ResViewTools.PanSyn, Color.Transparent, SuperMap.UI.Action.Pan2 );
                 m_tspMnuPanSyn = CreateToolStripMenuItem( tlPanSyn );
 
@@ -278,7 +278,7 @@ namespace MapEditFrame
             }
         }
 
-        //生成新的ToobarButton 
+        //生成新的ToolStripButton 
         private ToolStripButton CreateToolStripButton( IEditorCommand pEditorCmd )
         {
             try
@@ -410,9 +410,7 @@ namespace MapEditFrame
         {
             try
             {
-                bool bViewChage = false;
-                bViewChage = ( m_PreRectangcle == m_CurEditorBus.CurMapControl.Map.ViewBounds );
-                if( bViewChage == true )
+                if( m_PreRectangle == m_CurEditorBus.CurMapControl.Map.ViewBounds )
                     return;
 
                 //视图切换只有两种情况，上一视图和下一视图
@@ -427,7 +425,7 @@ namespace MapEditFrame
                     if( m_extents.Count < m_extentRecordsMax )
                     {
                         m_extents.Add( m_CurEditorBus.CurMapControl.Map.ViewBounds );
-                        m_PreRectangcle = m_CurEditorBus.CurMapControl.Map.ViewBounds;
+                        m_PreRectangle = m_CurEditorBus.CurMapControl.Map.ViewBounds;
                         m_extentNowIndex = m_extents.Count - 1;
                         if( m_extentNowIndex == 1 && m_tsbLastView.Enabled != true )
                             m_tsbLastView.Enabled = true;
@@ -435,7 +433,7 @@ namespace MapEditFrame
                     else
                     {
                         m_extents.Add( m_CurEditorBus.CurMapControl.Map.ViewBounds );
-                        m_PreRectangcle = m_CurEditorBus.CurMapControl.Map.ViewBounds;
+                        m_PreRectangle = m_CurEditorBus.CurMapControl.Map.ViewBounds;
                         m_extents.RemoveAt( 0 );
                         m_extentNowIndex = m_extents.Count - 1;
                         if( m_extentNowIndex == m_extents.Count - 2 && m_tsbNextView.Enabled != true )
