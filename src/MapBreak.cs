@@ -104,8 +104,7 @@ namespace MapEditFrame
                             Geometry pGeo = pRecordset.GetGeometry();
                             //事务处理
                             m_CurEditorBus.CurEditHistory.BatchBegin();
-                            bool retult = DoBreak(pRecordset, pGeo);
-                            if (retult == true)
+                            if (DoBreak(pRecordset, pGeo))
                             {
                                 m_CurEditorBus.CurEditHistory.BatchEnd();
                                 m_CurEditorBus.NoticeBatchEditFinished();
@@ -182,9 +181,9 @@ namespace MapEditFrame
                     pValues[i] = pRecordset.GetFieldValue(i);
 
                 //原始几何删除
-                bool rd1 = pRecordset.Delete();
+                pRecordset.Delete();
                 //线对象一增加
-                bool rd2 = pRecordset.AddNew(lineOne);
+                pRecordset.AddNew(lineOne);
                 for (int i = 0; i < pValues.Length; i++)
                     if (!pFieldInfos[i].IsSystemField) pRecordset.SetFieldValue(pFieldInfos[i].Name, pValues[i]);
                 pRecordset.Update();
@@ -193,7 +192,7 @@ namespace MapEditFrame
                 m_CurEditorBus.RecordEditHistory(EditType.Add, pRecordset.GetGeometry().ID);
 
                 //线对象二增加
-                bool rd3 = pRecordset.AddNew(lineTwo);
+                pRecordset.AddNew(lineTwo);
                 for (int i = 0; i < pValues.Length; i++)
                     if (!pFieldInfos[i].IsSystemField) pRecordset.SetFieldValue(pFieldInfos[i].Name, pValues[i]);
                 pRecordset.Update();

@@ -146,9 +146,9 @@ namespace MapEditFrame
                             GeoCompound pGeoCompound = e.Geometry as GeoCompound;
                             GeoCardinal pGeoCardinal = pGeoCompound[1] as GeoCardinal;
                             GeoText pText = GeoText.MakeAlongLineText(str, pGeoCardinal.ConvertToLine(4));
-                            bool bl = pRecordSet.AddNew(pText);
-                            bool bl_Updata = pRecordSet.Update();
-                            if (bl && bl_Updata)
+                            bool bAdded = pRecordSet.AddNew(pText);
+                            bool bUpdated = pRecordSet.Update();
+                            if (bAdded && bUpdated)
                             {
                                 m_CurEditorBus.RecordEditHistory(EditType.Add, pRecordSet.GetGeometry().ID);
                             }

@@ -84,7 +84,7 @@ namespace MapEditFrame
 
         public override void EditHandleBegin(object sender, EditHandleEventArgs e)
         {
-            if ((int)e.Handle == 2048)
+            if (e.Handle == 2048)
             {
                 //单击顶点
                 Selection[] pSelections = m_CurEditorBus.CurMapControl.Map.FindSelection(true);

@@ -100,8 +100,7 @@ namespace MapEditFrame
                             else
                             {
                                 m_CurEditorBus.CurEditHistory.BatchBegin();
-                                bool bRst = DoLink(pRecordset, pGeometry);
-                                if (bRst)
+                                if (DoLink(pRecordset, pGeometry))
                                 {
                                     m_CurEditorBus.CurEditHistory.BatchEnd();
                                     m_CurEditorBus.NoticeBatchEditFinished();
@@ -173,7 +172,7 @@ namespace MapEditFrame
 
                 //删除pTargetGeoLine对应记录
                 m_CurEditorBus.RecordEditHistory(EditType.Delete, pTargetGeoLine.ID);
-                bool bRst = pRecordset.Delete();
+                pRecordset.Delete();
                 DatasetVector pLineDataset = pRecordset.Dataset as DatasetVector;
                 pRecordset.Close();
                 pRecordset.Dispose();
@@ -181,12 +180,12 @@ namespace MapEditFrame
                 //修改记录
                 m_CurEditorBus.RecordEditHistory(EditType.Modify, pSourceGeoLine.ID);
                 GeoLine pGeoline = new GeoLine(pPoint2Ds);
-                Recordset pRst = pLineDataset.Query("SmID=" + pSourceGeoLine.ID.ToString(), CursorType.Dynamic);
-                bool bRst1 = pRst.Edit();
-                bool bRst2 = pRst.SetGeometry(pGeoline);
-                bool bRst3 = pRst.Update();
-                pRst.Close();
-                pRst.Dispose();
+                Recordset pSourceRecordset = pLineDataset.Query("SmID=" + pSourceGeoLine.ID.ToString(), CursorType.Dynamic);
+                pSourceRecordset.Edit();
+                pSourceRecordset.SetGeometry(pGeoline);
+                pSourceRecordset.Update();
+                pSourceRecordset.Close();
+                pSourceRecordset.Dispose();
                 m_LinkPreGeometry = null;
 
                 m_CurEditorBus.CurMapControl.Map.Refresh();

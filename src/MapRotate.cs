@@ -80,22 +80,22 @@ namespace MapEditFrame
 			//取得当前编辑地物
 			if(m_EditGeo == null)
 			{
-				SuperMap.Mapping.Selection[] PointsSels=
+				SuperMap.Mapping.Selection[] pSelections=
 					this.m_CurEditorBus.CurMapControl.Map.FindSelection(true);
-				if(PointsSels.Length == 1)
-					foreach(SuperMap.Mapping.Selection PointsSel in PointsSels)
+				if(pSelections.Length == 1)
+					foreach(SuperMap.Mapping.Selection pSel in pSelections)
 					{
-						if(PointsSel.Dataset.Name == this.m_CurEditorBus.CurMapControl.ActiveEditableLayer.Dataset.Name)
+						if(pSel.Dataset.Name == this.m_CurEditorBus.CurMapControl.ActiveEditableLayer.Dataset.Name)
 						{
-							if(PointsSel.Count == 1)
+							if(pSel.Count == 1)
 							{
-								SuperMap.Data.Recordset  SourceRecodset = PointsSel.ToRecordset();
-								SourceRecodset.MoveFirst();
-								SuperMap.Data.Geometry PointsGeometryValue = SourceRecodset.GetGeometry( );
-								m_EditGeo = PointsGeometryValue.Clone();
+								SuperMap.Data.Recordset  SourceRecordset = pSel.ToRecordset();
+								SourceRecordset.MoveFirst();
+								SuperMap.Data.Geometry SourceGeometry = SourceRecordset.GetGeometry( );
+								m_EditGeo = SourceGeometry.Clone();
 								
-								SourceRecodset.Close();
-								SourceRecodset.Dispose();
+								SourceRecordset.Close();
+								SourceRecordset.Dispose();
 							}
 						}
 					}
@@ -116,29 +116,29 @@ namespace MapEditFrame
 		{
 			try
 			{
-				SuperMap.Mapping.Selection[] PointsSels= 
+				SuperMap.Mapping.Selection[] pSelections= 
 					this.m_CurEditorBus.CurMapControl.Map.FindSelection(true);
-				if(PointsSels.Length == 1)
+				if(pSelections.Length == 1)
 				{				
-					foreach(SuperMap.Mapping.Selection PointsSel in PointsSels)
+					foreach(SuperMap.Mapping.Selection pSel in pSelections)
 					{
-						if(PointsSel.Dataset.Name == this.m_CurEditorBus.CurMapControl.ActiveEditableLayer.Dataset.Name)
+						if(pSel.Dataset.Name == this.m_CurEditorBus.CurMapControl.ActiveEditableLayer.Dataset.Name)
 						{
-							if(PointsSel.Count == 1)
+							if(pSel.Count == 1)
 							{
-								SuperMap.Data.Recordset  SourceRecodset = PointsSel.ToRecordset();
-								SourceRecodset.MoveFirst();
-								SuperMap.Data.Geometry PointsGeometryValue = SourceRecodset.GetGeometry( );
+								SuperMap.Data.Recordset  SourceRecordset = pSel.ToRecordset();
+								SourceRecordset.MoveFirst();
+								SuperMap.Data.Geometry SourceGeometry = SourceRecordset.GetGeometry( );
 
 								//记录编辑历史记录
-								m_CurEditorBus.RecordEditHistory(SuperMap.Data.EditType.Modify,PointsGeometryValue.ID);
-								bool blnEdit = SourceRecodset.Edit();
-								bool blnSetOK = SourceRecodset.SetGeometry(m_RotateGeo);
-								SourceRecodset.Update();
+								m_CurEditorBus.RecordEditHistory(SuperMap.Data.EditType.Modify,SourceGeometry.ID);
+								SourceRecordset.Edit();
+								SourceRecordset.SetGeometry(m_RotateGeo);
+								SourceRecordset.Update();
 								m_CurEditorBus.CurMapControl.Map.Refresh();
 
-								SourceRecodset.Close();
-								SourceRecodset.Dispose();
+								SourceRecordset.Close();
+								SourceRecordset.Dispose();
 							}
 						}
 					}

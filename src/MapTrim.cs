@@ -107,9 +107,9 @@ namespace MapEditFrame
                     {
                         if (pSelection.Count == 1)
                         {
-                            Recordset RecordsetBefo = pSelection.ToRecordset();
-                            RecordsetBefo.MoveFirst();
-                            Geometry pCutGeo = RecordsetBefo.GetGeometry();
+                            Recordset pRecordset = pSelection.ToRecordset();
+                            pRecordset.MoveFirst();
+                            Geometry pCutGeo = pRecordset.GetGeometry();
                             if (m_BaseGeoline == null)
                             {
                                 m_BaseGeoline = new GeoLine((GeoLine)pCutGeo);
@@ -121,15 +121,15 @@ namespace MapEditFrame
                                 if (pGeo != null)
                                 {
                                     m_CurEditorBus.RecordEditHistory(EditType.Modify, pGeo.ID);
-                                    RecordsetBefo.Edit();
-                                    bool IsSuccess = RecordsetBefo.SetGeometry(pGeo);
-                                    RecordsetBefo.Update();
+                                    pRecordset.Edit();
+                                    pRecordset.SetGeometry(pGeo);
+                                    pRecordset.Update();
                                     m_CurEditorBus.CurMapControl.Map.Refresh();
                                 }
                             }
 
-                            RecordsetBefo.Close();
-                            RecordsetBefo.Dispose();
+                            pRecordset.Close();
+                            pRecordset.Dispose();
                         }
                     }
                 }
@@ -186,8 +186,8 @@ namespace MapEditFrame
                         pPoints.Add(pPointsTrim[i + 1]);
                         GeoLine pGeoLine = new GeoLine(pPoints);
                         GeoPoint pPoint = new GeoPoint(m_MouseClickMapPoint);
-                        Point2D pcorpoint = Geometrist.ComputePerpendicularPosition(m_MouseClickMapPoint, pPoints[0], pPoints[1]);
-                        if (pGeoLine.HitTest(pcorpoint, m_CurEditorBus.CurMapControl.SelectionTolerance))
+                        Point2D pPerpendicularPoint = Geometrist.ComputePerpendicularPosition(m_MouseClickMapPoint, pPoints[0], pPoints[1]);
+                        if (pGeoLine.HitTest(pPerpendicularPoint, m_CurEditorBus.CurMapControl.SelectionTolerance))
                         {
                             hitIndex = i;
                         }

@@ -17,9 +17,9 @@ namespace MapEditFrame
         private SuperMap.UI.MapControl m_mapControlMain;    //主控件用于响应事件。
         private SuperMap.UI.MapControl m_mapControlEagleEye;
         private SuperMap.UI.MapControl m_mapControlMagnifier;
-        private SuperMap.Data.Rectangle2D m_engleRectangle;
+        private SuperMap.Data.Rectangle2D m_eagleRectangle;
         private Point m_pointBefore;
-        private bool m_isMoveEngleRect;
+        private bool m_isMoveEagleRect;
 
         private System.Windows.Forms.TabControl tabControl1;
         private System.Windows.Forms.TabPage tabPage1;
@@ -62,8 +62,7 @@ namespace MapEditFrame
         {
             try
             {                
-                int n = m_comboBoxScale.SelectedIndex;
-                ZoomForView(n);
+                ZoomForView(m_comboBoxScale.SelectedIndex);
             }
             catch (System.Exception)
             {
@@ -146,14 +145,14 @@ namespace MapEditFrame
             {
                 Pen p = new Pen(Color.Red, 2);
                 Control ctrlMap = sender as Control;//把对象转换成Control类型
-                Point pS1 = new Point(0, (int)(ctrlMap.Height / 2));
-                Point pE1 = new Point(ctrlMap.Width, (int)(ctrlMap.Height / 2));
+                Point pS1 = new Point(0, ctrlMap.Height / 2);
+                Point pE1 = new Point(ctrlMap.Width, ctrlMap.Height / 2);
                 e.Graphics.DrawLine(p, pS1, pE1);
-                Point pS2 = new Point((int)(ctrlMap.Width / 2), 0);
-                Point pE2 = new Point((int)(ctrlMap.Width / 2), ctrlMap.Height);
+                Point pS2 = new Point(ctrlMap.Width / 2, 0);
+                Point pE2 = new Point(ctrlMap.Width / 2, ctrlMap.Height);
                 e.Graphics.DrawLine(p, pS2, pE2);
-                int miner = ctrlMap.Width > ctrlMap.Height ? (int)(ctrlMap.Height * 2 / 3) : (int)(ctrlMap.Width * 2 / 3);
-                Rectangle aRec = new Rectangle(ctrlMap.Width / 2 - miner / 2, ctrlMap.Height / 2 - miner / 2, miner, miner);
+                int diameter = ctrlMap.Width > ctrlMap.Height ? ctrlMap.Height * 2 / 3 : ctrlMap.Width * 2 / 3;
+                Rectangle aRec = new Rectangle(ctrlMap.Width / 2 - diameter / 2, ctrlMap.Height / 2 - diameter / 2, diameter, diameter);
                 e.Graphics.DrawEllipse(p, aRec);
             }
             catch (System.Exception)
@@ -164,7 +163,7 @@ namespace MapEditFrame
         //主地图绘制完地图以后
         private void MainMapDrawnHandler(object sender, MapDrawnEventArgs e)
         {
-            if (!m_isMoveEngleRect)
+            if (!m_isMoveEagleRect)
             {
                 DisplayRect(m_mapControlMain.Map.ViewBounds);
             }
@@ -187,24 +186,24 @@ namespace MapEditFrame
              {
                  MapControl mapControl = sender as MapControl;
                  Map map = mapControl.Map;
-                 if (m_engleRectangle.Contains(map.PixelToMap(e.Location)))
+                 if (m_eagleRectangle.Contains(map.PixelToMap(e.Location)))
                  {
                      m_mapControlEagleEye.Cursor = Cursors.Cross;
                      if (e.Button == MouseButtons.Left)
                      {
-                         m_isMoveEngleRect = true;
+                         m_isMoveEagleRect = true;
                      }
                  }
-                  if (m_isMoveEngleRect)
+                  if (m_isMoveEagleRect)
                  {
                      Point2D ptBefore = m_mapControlEagleEye.Map.PixelToMap(m_pointBefore);
                      Point2D ptAfter = m_mapControlEagleEye.Map.PixelToMap(e.Location);
                      double dx = ptAfter.X - ptBefore.X;
                      double dy = ptAfter.Y - ptBefore.Y;
-                     m_engleRectangle = new Rectangle2D(OffsetPoint(new Point2D(m_engleRectangle.Left, m_engleRectangle.Bottom), dx, dy),
-                         OffsetPoint(new Point2D(m_engleRectangle.Right, m_engleRectangle.Top), dx, dy));
-                     DisplayRect(m_engleRectangle);
-                     m_mapControlMain.Map.ViewBounds = m_engleRectangle;
+                     m_eagleRectangle = new Rectangle2D(OffsetPoint(new Point2D(m_eagleRectangle.Left, m_eagleRectangle.Bottom), dx, dy),
+                         OffsetPoint(new Point2D(m_eagleRectangle.Right, m_eagleRectangle.Top), dx, dy));
+                     DisplayRect(m_eagleRectangle);
+                     m_mapControlMain.Map.ViewBounds = m_eagleRectangle;
                      m_mapControlMain.Map.Refresh();
                      m_pointBefore = e.Location;
                  }
@@ -221,13 +220,13 @@ namespace MapEditFrame
             {
                 if (e.Button == MouseButtons.Left)
                 {
-                    if (!m_isMoveEngleRect)
+                    if (!m_isMoveEagleRect)
                     {
                         Point2D p = m_mapControlEagleEye.Map.PixelToMap(e.Location);
                         m_mapControlMain.Map.Center = p;
                         m_mapControlMain.Map.Refresh();
                     }
-                    m_isMoveEngleRect = false;
+                    m_isMoveEagleRect = false;
                 }
             }
             catch (System.Exception)
@@ -292,7 +291,7 @@ namespace MapEditFrame
         {
             try
             {
-                m_engleRectangle = rectangleDisplay;
+                m_eagleRectangle = rectangleDisplay;
                 m_mapControlEagleEye.Cursor = Cursors.Cross;
                 double w = rectangleDisplay.Width;
                 double h = rectangleDisplay.Height;
@@ -312,7 +311,7 @@ namespace MapEditFrame
                 GeoLine geoLine = new GeoLine();
                 geoLine.AddPart(points);
                 GeoStyle style = new GeoStyle();
-                style.LineColor = Color.FromArgb(255, 0, 0);
+                style.LineColor = Color.Red;
                 style.LineWidth = 0.5;
                 geoLine.Style = style;
                 m_mapControlEagleEye.Map.TrackingLayer.Clear();

@@ -233,7 +233,7 @@ namespace MapEditFrame.Tests
             {
                 editor.Menu("索引图和放大镜").PerformClick();
                 frmEagleEyeAndMagnifier eagle = Application.OpenForms.OfType<frmEagleEyeAndMagnifier>().Single();
-                System.Reflection.FieldInfo rectangle = typeof(frmEagleEyeAndMagnifier).GetField("m_engleRectangle", BindingFlags.NonPublic | BindingFlags.Instance);
+                System.Reflection.FieldInfo rectangle = typeof(frmEagleEyeAndMagnifier).GetField("m_eagleRectangle", BindingFlags.NonPublic | BindingFlags.Instance);
                 MapControl index = editor.Find<MapControl>(eagle);
                 MapControl magnifier = editor.Find<MapControl>(eagle.Controls[0].Controls[1]);
 
