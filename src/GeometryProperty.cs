@@ -71,8 +71,8 @@ namespace MapEditFrame
         {
             try
             {
-                Selection[] temps = m_CurEditorBus.CurMapControl.Map.FindSelection(true); // 选择集为0或者超过一个的时候均为不可编辑状态           
-                if (temps.Length != 1)
+                Selection[] selections = m_CurEditorBus.CurMapControl.Map.FindSelection(true); // 选择集为0或者超过一个的时候均为不可编辑状态           
+                if (selections.Length != 1)
                 {
                     this.m_CanEdit = false;
                     this.btnAddVertex.Enabled = false;
@@ -83,7 +83,7 @@ namespace MapEditFrame
                 }
                 else
                 {
-                    foreach (Selection selection in temps)
+                    foreach (Selection selection in selections)
                     {
                         if (this.m_CurEditorBus.CurMapControl.ActiveEditableLayer.Dataset.Name == selection.Dataset.Name)
                         {
@@ -302,30 +302,30 @@ namespace MapEditFrame
                 }
                 else
                 {
-                    double temp1 = 0;
-                    double temp2 = 0;
+                    double x = 0;
+                    double y = 0;
                     if (this.m_CurEditGeo is GeoPoint)
                     {
-                        GeoPoint tempGeoPoint = (GeoPoint)m_CurEditGeo as GeoPoint;
-                        temp1 = tempGeoPoint.X;
-                        temp2 = tempGeoPoint.Y;
+                        GeoPoint tempGeoPoint = m_CurEditGeo as GeoPoint;
+                        x = tempGeoPoint.X;
+                        y = tempGeoPoint.Y;
                     }
                     else if (m_CurEditGeo is GeoLine)
                     {
-                        GeoLine tempGeoLine = (GeoLine)m_CurEditGeo as GeoLine;
-                        temp1 = tempGeoLine[g_currentSelectIndex][e.RowIndex].X;
-                        temp2 = tempGeoLine[g_currentSelectIndex][e.RowIndex].Y;
+                        GeoLine tempGeoLine = m_CurEditGeo as GeoLine;
+                        x = tempGeoLine[g_currentSelectIndex][e.RowIndex].X;
+                        y = tempGeoLine[g_currentSelectIndex][e.RowIndex].Y;
                     }
                     else if (m_CurEditGeo is GeoRegion)
                     {
-                        GeoRegion tempGeoRegion = (GeoRegion)m_CurEditGeo as GeoRegion;
-                        temp1 = tempGeoRegion[g_currentSelectIndex][e.RowIndex].X;
-                        temp2 = tempGeoRegion[g_currentSelectIndex][e.RowIndex].Y;
+                        GeoRegion tempGeoRegion = m_CurEditGeo as GeoRegion;
+                        x = tempGeoRegion[g_currentSelectIndex][e.RowIndex].X;
+                        y = tempGeoRegion[g_currentSelectIndex][e.RowIndex].Y;
                     }
                     if (e.ColumnIndex == 1)
-                        e.Value = temp1;
+                        e.Value = x;
                     else
-                        e.Value = temp2;
+                        e.Value = y;
                 }
             }
             catch (Exception ex)
@@ -344,15 +344,15 @@ namespace MapEditFrame
                 {
                     GeoPoint tempGeoPoint = m_CurEditGeo as GeoPoint;
 
-                    double temp1 = tempGeoPoint.X;
-                    double temp2 = tempGeoPoint.Y;
+                    double x = tempGeoPoint.X;
+                    double y = tempGeoPoint.Y;
 
                     if (e.ColumnIndex == 1)
-                        temp1 = System.Convert.ToDouble(e.Value);
-                    else if (e.ColumnIndex == 2) temp2 = System.Convert.ToDouble(e.Value);
+                        x = System.Convert.ToDouble(e.Value);
+                    else if (e.ColumnIndex == 2) y = System.Convert.ToDouble(e.Value);
 
-                    tempGeoPoint.X = temp1;
-                    tempGeoPoint.Y = temp2;
+                    tempGeoPoint.X = x;
+                    tempGeoPoint.Y = y;
 
 
                 }
@@ -360,27 +360,27 @@ namespace MapEditFrame
                 {
                     GeoLine tempGeoLine = m_CurEditGeo as GeoLine;
 
-                    double temp1 = tempGeoLine[g_currentSelectIndex][e.RowIndex].X;
-                    double temp2 = tempGeoLine[g_currentSelectIndex][e.RowIndex].Y;
+                    double x = tempGeoLine[g_currentSelectIndex][e.RowIndex].X;
+                    double y = tempGeoLine[g_currentSelectIndex][e.RowIndex].Y;
 
                     if (e.ColumnIndex == 1)
-                        temp1 = System.Convert.ToDouble(e.Value);
-                    else if (e.ColumnIndex == 2) temp2 = System.Convert.ToDouble(e.Value);
+                        x = System.Convert.ToDouble(e.Value);
+                    else if (e.ColumnIndex == 2) y = System.Convert.ToDouble(e.Value);
 
-                    tempGeoLine[g_currentSelectIndex][e.RowIndex] = new Point2D(temp1, temp2);
+                    tempGeoLine[g_currentSelectIndex][e.RowIndex] = new Point2D(x, y);
                 }
                 else if (m_CurEditGeo is GeoRegion)
                 {
                     GeoRegion tempGeoRegion = m_CurEditGeo as GeoRegion;
 
-                    double temp1 = tempGeoRegion[g_currentSelectIndex][e.RowIndex].X;
-                    double temp2 = tempGeoRegion[g_currentSelectIndex][e.RowIndex].Y;
+                    double x = tempGeoRegion[g_currentSelectIndex][e.RowIndex].X;
+                    double y = tempGeoRegion[g_currentSelectIndex][e.RowIndex].Y;
 
                     if (e.ColumnIndex == 1)
-                        temp1 = System.Convert.ToDouble(e.Value);
-                    else if (e.ColumnIndex == 2) temp2 = System.Convert.ToDouble(e.Value);
+                        x = System.Convert.ToDouble(e.Value);
+                    else if (e.ColumnIndex == 2) y = System.Convert.ToDouble(e.Value);
 
-                    tempGeoRegion[g_currentSelectIndex][e.RowIndex] = new Point2D(temp1, temp2);
+                    tempGeoRegion[g_currentSelectIndex][e.RowIndex] = new Point2D(x, y);
                 }
             }
             catch (Exception ex)
@@ -419,29 +419,29 @@ namespace MapEditFrame
         {
             try
             {
-                int tempint = this.m_dataGridViewPoints.RowCount;
-                DataGridViewRow tempRow = (DataGridViewRow)this.m_dataGridViewPoints.Rows[tempint - 1].Clone();
-                tempRow.Cells[0].Value = tempint + 1;
-                tempRow.Cells[1].Value = this.m_dataGridViewPoints.Rows[tempint - 1].Cells[1].Value; ;
-                tempRow.Cells[2].Value = this.m_dataGridViewPoints.Rows[tempint - 1].Cells[2].Value;
-                Point2D temp = new Point2D();
-                temp.X = System.Convert.ToDouble(tempRow.Cells[1].Value);
-                temp.Y = System.Convert.ToDouble(tempRow.Cells[2].Value);
+                int rowCount = this.m_dataGridViewPoints.RowCount;
+                DataGridViewRow tempRow = (DataGridViewRow)this.m_dataGridViewPoints.Rows[rowCount - 1].Clone();
+                tempRow.Cells[0].Value = rowCount + 1;
+                tempRow.Cells[1].Value = this.m_dataGridViewPoints.Rows[rowCount - 1].Cells[1].Value; ;
+                tempRow.Cells[2].Value = this.m_dataGridViewPoints.Rows[rowCount - 1].Cells[2].Value;
+                Point2D newPoint = new Point2D();
+                newPoint.X = System.Convert.ToDouble(tempRow.Cells[1].Value);
+                newPoint.Y = System.Convert.ToDouble(tempRow.Cells[2].Value);
 
 
                 if (m_CurEditGeo is GeoLine)
                 {
-                    GeoLine tempGline = (GeoLine)this.m_CurEditGeo as GeoLine;
-                    tempGline[g_currentSelectIndex].Add(temp);
+                    GeoLine tempGline = this.m_CurEditGeo as GeoLine;
+                    tempGline[g_currentSelectIndex].Add(newPoint);
                 }
                 else if (m_CurEditGeo is GeoRegion)
                 {
-                    GeoRegion tempGregion = (GeoRegion)this.m_CurEditGeo as GeoRegion;
-                    tempGregion[g_currentSelectIndex].Add(temp);
+                    GeoRegion tempGregion = this.m_CurEditGeo as GeoRegion;
+                    tempGregion[g_currentSelectIndex].Add(newPoint);
                 }
 
                 this.m_dataGridViewPoints.Rows.Add(tempRow);
-                this.m_dataGridViewPoints.Rows[tempint].Selected = true;
+                this.m_dataGridViewPoints.Rows[rowCount].Selected = true;
             }
             catch (Exception ex)
             {
@@ -467,18 +467,18 @@ namespace MapEditFrame
                     if (dtr.Index > index + 1)
                         dtr.Cells[0].Value = dtr.Index + 2;
                 }
-                Point2D temp = new Point2D();
-                temp.X = System.Convert.ToDouble(tempRow.Cells[1].Value);
-                temp.Y = System.Convert.ToDouble(tempRow.Cells[2].Value);
+                Point2D newPoint = new Point2D();
+                newPoint.X = System.Convert.ToDouble(tempRow.Cells[1].Value);
+                newPoint.Y = System.Convert.ToDouble(tempRow.Cells[2].Value);
                 if (m_CurEditGeo is GeoLine)
                 {
-                    GeoLine tempGline = (GeoLine)this.m_CurEditGeo as GeoLine;
-                    tempGline[g_currentSelectIndex].Insert(index, temp);
+                    GeoLine tempGline = this.m_CurEditGeo as GeoLine;
+                    tempGline[g_currentSelectIndex].Insert(index, newPoint);
                 }
                 else if (m_CurEditGeo is GeoRegion)
                 {
-                    GeoRegion tempGregion = (GeoRegion)this.m_CurEditGeo as GeoRegion;
-                    tempGregion[g_currentSelectIndex].Insert(index, temp);
+                    GeoRegion tempGregion = this.m_CurEditGeo as GeoRegion;
+                    tempGregion[g_currentSelectIndex].Insert(index, newPoint);
                 }
 
                 this.m_dataGridViewPoints.Rows[index + 1].Selected = true;
@@ -500,13 +500,13 @@ namespace MapEditFrame
                 {
                     if (m_CurEditGeo is GeoLine)
                     {
-                        GeoLine tempGline = (GeoLine)this.m_CurEditGeo as GeoLine;
+                        GeoLine tempGline = this.m_CurEditGeo as GeoLine;
                         tempGline[g_currentSelectIndex].Remove(this.m_dataGridViewPoints.SelectedRows[i].Index);
                         this.m_dataGridViewPoints.Rows.Remove(this.m_dataGridViewPoints.SelectedRows[i]);
                     }
                     else if (m_CurEditGeo is GeoRegion)
                     {
-                        GeoRegion tempGregion = (GeoRegion)this.m_CurEditGeo as GeoRegion;
+                        GeoRegion tempGregion = this.m_CurEditGeo as GeoRegion;
                         tempGregion[g_currentSelectIndex].Remove(this.m_dataGridViewPoints.SelectedRows[i].Index);
                         this.m_dataGridViewPoints.Rows.Remove(this.m_dataGridViewPoints.SelectedRows[i]);
                     }
