@@ -129,14 +129,16 @@ namespace MapEditFrame
             {
                 GeoLine  pGeoLine = pGeoBreak as GeoLine;
                 int index = -1;
+                int part = 0;
                 Point2D breakPoint = new Point2D();
                 double minDistance = double.MaxValue;
 
                 // find point at selected line, on the segment nearest to the click.
-                for (int i = 0; i < pGeoLine[0].Count - 1; i++)
+                for (int k = 0; k < pGeoLine.PartCount; k++)
+                for (int i = 0; i < pGeoLine[k].Count - 1; i++)
                 {
-                    Point2D p1 = pGeoLine[0][i];
-                    Point2D p2 = pGeoLine[0][i + 1];
+                    Point2D p1 = pGeoLine[k][i];
+                    Point2D p2 = pGeoLine[k][i + 1];
 
                     // point at line.
                     Point2D p = Geometrist.ComputePerpendicularPosition(m_MouseClickMapPoint, p1, p2);
@@ -145,6 +147,7 @@ namespace MapEditFrame
                     if (Geometrist.IsPointOnLine(p, p1, p2, false) && distance < minDistance)
                     {
                         index = i;
+                        part = k;
                         breakPoint = p;
                         minDistance = distance;
                     }
@@ -158,18 +161,21 @@ namespace MapEditFrame
                 Point2Ds lineTwoPoint = new Point2Ds();
                 for (int i = 0; i <= index; i++)
                 {
-                    lineOnePoint.Add(pGeoLine[0][i]);
+                    lineOnePoint.Add(pGeoLine[part][i]);
                 }
                 lineOnePoint.Add(breakPoint);
                 lineTwoPoint.Add(breakPoint);
 
-                for (int i = index + 1; i < pGeoLine[0].Count; i++)
+                for (int i = index + 1; i < pGeoLine[part].Count; i++)
                 {
-                    lineTwoPoint.Add(pGeoLine[0][i]);
+                    lineTwoPoint.Add(pGeoLine[part][i]);
                 }
 
                 GeoLine lineOne = new GeoLine(lineOnePoint);
                 GeoLine lineTwo = new GeoLine(lineTwoPoint);
+                //其他子对象随打断点前后的一段保留
+                for (int k = 0; k < pGeoLine.PartCount; k++)
+                    if (k != part) (k < part ? lineOne : lineTwo).AddPart(pGeoLine[k]);
 
                 //进行编辑历史记录
                 m_CurEditorBus.RecordEditHistory(EditType.Delete, pGeoBreak.ID);

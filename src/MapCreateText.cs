@@ -121,16 +121,17 @@ namespace MapEditFrame
         /// <param name="e"></param>
         public override void Tracked(object sender, TrackedEventArgs e)
         {
+            frmParamInput pfrm = new frmParamInput(2);
+            Recordset pRecordSet = null;
             try
             {
-                frmParamInput pfrm = new frmParamInput(2);
                 if (pfrm.ShowDialog() == DialogResult.OK)
                 {
                     string str = pfrm.GetParamInputed as string;
                     if (str != "" && str != string.Empty)
                     {
                         DatasetVector pDataset = m_CurEditorBus.CurMapControl.ActiveEditableLayer.Dataset as DatasetVector;
-                        Recordset pRecordSet = pDataset.GetRecordset(false, CursorType.Dynamic);
+                        pRecordSet = pDataset.GetRecordset(false, CursorType.Dynamic);
                         if (m_DefaultAction == Action.CreateText)
                         {
                             GeoText pText = e.Geometry as GeoText;
@@ -154,8 +155,6 @@ namespace MapEditFrame
                             }
                             m_CurEditorBus.CurMapControl.Map.Refresh(); 
                         }
-                        pRecordSet.Close();
-                        pRecordSet.Dispose();
                     }
                    
                 }
@@ -166,6 +165,12 @@ namespace MapEditFrame
             }
             finally
             {
+                if (pRecordSet != null)
+                {
+                    pRecordSet.Close();
+                    pRecordSet.Dispose();
+                }
+                pfrm.Dispose();
                 base.Tracked(sender, e);
             }
         }

@@ -114,12 +114,13 @@ namespace MapEditFrame
                                         pLine[e.PartIndex].Remove(pIndex);
                                     }
                                     m_CurEditorBus.RecordEditHistory(EditType.Modify, pGeo.ID);
-                                    pRecordset.Edit();
-                                    pRecordset.SetGeometry(pGeo);
-                                    pRecordset.Update();
+                                    if (!(pRecordset.Edit() && pRecordset.SetGeometry(pGeo) && pRecordset.Update()))
+                                        MessageBox.Show("节点没有删除。", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 }
-                                catch (Exception)
-                                { }
+                                catch (Exception ex)
+                                {
+                                    MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                }
                                 pRecordset.Close();
                                 pRecordset.Dispose();
                                 m_CurEditorBus.CurMapControl.Map.Refresh();

@@ -3,6 +3,7 @@ using System;
 using SuperMap.Data;
 using SuperMap.UI;
 using System.Drawing;
+using System.Windows.Forms;
 using SuperMap.Mapping;
 
 
@@ -93,7 +94,7 @@ namespace MapEditFrame
                             pRecordset.MoveFirst();
 
                             Geometry pGeometry = pRecordset.GetGeometry();
-                            if (m_LinkPreGeometry == null)
+                            if (m_LinkPreGeometry == null || m_LinkPreGeometry.ID == pGeometry.ID)
                             {
                                 m_LinkPreGeometry = pGeometry; pRecordset.Close(); pRecordset.Dispose();
                             }
@@ -113,8 +114,10 @@ namespace MapEditFrame
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                m_LinkPreGeometry = null;
+                MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             base.GeometrySelectChanged(sender, e);
         }
@@ -170,22 +173,18 @@ namespace MapEditFrame
                         pPoint2Ds.Add(pTargetGeoLine[0][i]);
                 }
 
-                //删除pTargetGeoLine对应记录
-                m_CurEditorBus.RecordEditHistory(EditType.Delete, pTargetGeoLine.ID);
-                pRecordset.Delete();
+                //修改记录，成功后才删除pTargetGeoLine对应记录
                 DatasetVector pLineDataset = pRecordset.Dataset as DatasetVector;
-                pRecordset.Close();
-                pRecordset.Dispose();
-
-                //修改记录
                 m_CurEditorBus.RecordEditHistory(EditType.Modify, pSourceGeoLine.ID);
                 GeoLine pGeoline = new GeoLine(pPoint2Ds);
                 Recordset pSourceRecordset = pLineDataset.Query("SmID=" + pSourceGeoLine.ID.ToString(), CursorType.Dynamic);
-                pSourceRecordset.Edit();
-                pSourceRecordset.SetGeometry(pGeoline);
-                pSourceRecordset.Update();
+                bool bUpdated = pSourceRecordset.Edit() && pSourceRecordset.SetGeometry(pGeoline) && pSourceRecordset.Update();
                 pSourceRecordset.Close();
                 pSourceRecordset.Dispose();
+                if (!bUpdated) return false;
+
+                m_CurEditorBus.RecordEditHistory(EditType.Delete, pTargetGeoLine.ID);
+                pRecordset.Delete();
                 m_LinkPreGeometry = null;
 
                 m_CurEditorBus.CurMapControl.Map.Refresh();
@@ -195,6 +194,11 @@ namespace MapEditFrame
             catch (Exception)
             {
                 return false;
+            }
+            finally
+            {
+                pRecordset.Close();
+                pRecordset.Dispose();
             }
         }
 

@@ -132,23 +132,22 @@ namespace MapEditFrame
 
 								//记录编辑历史记录
 								m_CurEditorBus.RecordEditHistory(SuperMap.Data.EditType.Modify,SourceGeometry.ID);
-								SourceRecordset.Edit();
-								SourceRecordset.SetGeometry(m_RotateGeo);
-								SourceRecordset.Update();
+								bool bUpdated = SourceRecordset.Edit() && SourceRecordset.SetGeometry(m_RotateGeo) && SourceRecordset.Update();
 								m_CurEditorBus.CurMapControl.Map.Refresh();
 
 								SourceRecordset.Close();
 								SourceRecordset.Dispose();
+								if (!bUpdated) MessageBox.Show("旋转结果没有保存。", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 							}
 						}
 					}
 				}
-				
-				DoClean();
 			}
-			catch (System.Exception )
+			catch (System.Exception ex)
 			{
+				MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
+			DoClean();
 			base.Tracked(sender, e);
 		}
 		//右键结束旋转工具

@@ -90,6 +90,7 @@ namespace MapEditFrame
 
         public override void GeometrySelectChanged(object sender, GeometrySelectChangedEventArgs e)
         {
+            Recordset pRecordset = null;
             try
             {
                 Selection[] Selects = m_CurEditorBus.CurMapControl.Map.FindSelection(true);
@@ -107,7 +108,7 @@ namespace MapEditFrame
                     {
                         if (pSelection.Count == 1)
                         {
-                            Recordset pRecordset = pSelection.ToRecordset();
+                            pRecordset = pSelection.ToRecordset();
                             pRecordset.MoveFirst();
                             Geometry pCutGeo = pRecordset.GetGeometry();
                             if (m_BaseGeoline == null)
@@ -136,6 +137,11 @@ namespace MapEditFrame
             }
             catch (System.Exception)
             {
+                if (pRecordset != null)
+                {
+                    pRecordset.Close();
+                    pRecordset.Dispose();
+                }
             }
 
             base.GeometrySelectChanged(sender, e);

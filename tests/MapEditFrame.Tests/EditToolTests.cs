@@ -42,6 +42,21 @@ namespace MapEditFrame.Tests
         }
 
         [Fact]
+        public void BreakSplitsClickedPartAndKeepsOtherParts()
+        {
+            using (Editor editor = new Editor(Editor.Workspace.Replace("<Part>0 200 150 200 200 200</Part>", "<Part>0 200 150 200 200 200</Part><Part>0 50 50 50</Part>")))
+            {
+                editor.Menu("打断").PerformClick();
+                editor.Click(25, 51);
+
+                Assert.Contains("4:0 50,25 50|5:25 50,50 50", editor.Shapes("Lines"));
+                GeoLine first = (GeoLine)editor.Dataset("Lines").Query("SmID=4", CursorType.Dynamic).GetGeometry();
+                Assert.Equal(2, first.PartCount);
+                Assert.Equal("0 200,150 200,200 200", Editor.Points(new GeoLine(first[1])));
+            }
+        }
+
+        [Fact]
         public void BreakBesideTheLineChangesNothing()
         {
             using (Editor editor = new Editor())
@@ -151,6 +166,24 @@ namespace MapEditFrame.Tests
 
                 Assert.Contains("1:0 200,150 200,200 200|", editor.Shapes("Lines"));
                 Assert.Equal(0, editor.Bus.CurEditHistory.Count);
+            }
+        }
+
+        [Fact]
+        public void LinkWhenFirstLineIsGoneKeepsSecondLine()
+        {
+            using (Editor editor = new Editor())
+            {
+                editor.Menu("连接").PerformClick();
+                editor.Click(30, 200);
+                editor.Menu("打断").PerformClick();
+                editor.Click(250, 120);
+                editor.Click(50, 201);
+                editor.Menu("连接").PerformClick();
+                editor.Click(260, 225);
+
+                Assert.Contains("3:220 200,300 250|", editor.Shapes("Lines"));
+                Assert.Equal(1, editor.Bus.CurEditHistory.Count);
             }
         }
 
