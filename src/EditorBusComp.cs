@@ -119,8 +119,9 @@ namespace MapEditFrame
                 if(SelectionChanged != null)
                     SelectionChanged();
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                MessageBox.Show(ex.Message,Application.ProductName,MessageBoxButtons.OK,MessageBoxIcon.Error);
             }
         }
         //地物被编辑，但没有编辑完成的时候产生
@@ -311,8 +312,11 @@ namespace MapEditFrame
 
                 return true;
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                DetachMapControl();
+                m_CurWorkspace.Close();
+                MessageBox.Show(ex.Message,Application.ProductName,MessageBoxButtons.OK,MessageBoxIcon.Error);
                 return false;
             }
         }
@@ -357,8 +361,9 @@ namespace MapEditFrame
 				}
 				return DialogResult.OK;
 			}
-			catch (System.Exception)
+			catch (System.Exception ex)
 			{
+				MessageBox.Show(ex.Message,Application.ProductName,MessageBoxButtons.OK,MessageBoxIcon.Error);
 				return DialogResult.No;
 			}
 		}
@@ -436,8 +441,9 @@ namespace MapEditFrame
 				}
 				return DialogResult.Yes;
 			}
-			catch (System.Exception )
+			catch (System.Exception ex)
 			{
+				MessageBox.Show(ex.Message,Application.ProductName,MessageBoxButtons.OK,MessageBoxIcon.Error);
                 return DialogResult.No;
 			}
 		}
@@ -446,6 +452,7 @@ namespace MapEditFrame
 		//记录编辑历史记录
 		public void RecordEditHistory(SuperMap.Data.EditType CurEditType, int ID)
 		{
+			SuperMap.Data.Recordset CurRecordset = null;
 			try
 			{
 				if(m_CurMapControl.ActiveEditableLayer != null)
@@ -454,22 +461,26 @@ namespace MapEditFrame
 					SuperMap.Data.Dataset CurDataset = m_CurMapControl.ActiveEditableLayer.Dataset;
 					SuperMap.Data.DatasetVector CurDatasetVector = CurDataset as SuperMap.Data.DatasetVector;
 					//获取该记录集
-					SuperMap.Data.Recordset CurRecordset = CurDatasetVector.Query("SmID=" + ID.ToString(),SuperMap.Data.CursorType.Dynamic);
+					CurRecordset = CurDatasetVector.Query("SmID=" + ID.ToString(),SuperMap.Data.CursorType.Dynamic);
 					//保存操作记录
 					m_CurEditHistory.Add(CurEditType,CurRecordset,true);
-					//释放记录集
-					if(CurRecordset != null)
-					{
-						CurRecordset.Close();
-						CurRecordset.Dispose();
-					}
                     //编辑历史纪录发生变化
 					if(EditHistoryChanged != null)
                         EditHistoryChanged();
 				}
 			}
-			catch (System.Exception )
+			catch (System.Exception ex)
 			{
+				MessageBox.Show(ex.Message,Application.ProductName,MessageBoxButtons.OK,MessageBoxIcon.Error);
+			}
+			finally
+			{
+				//释放记录集
+				if(CurRecordset != null)
+				{
+					CurRecordset.Close();
+					CurRecordset.Dispose();
+				}
 			}
 		}
 

@@ -44,6 +44,27 @@ namespace MapEditFrame.Tests
         }
 
         [Fact]
+        public void BadFileWarnsAndNextOpenHandlesEachSelectionOnce()
+        {
+            Editor editor = null;
+            string noDatasource = "<Workspace>" + Editor.Workspace.Substring(Editor.Workspace.IndexOf("<Map")).Replace("Name='M'", "Name='无数据'");
+            string message = Editor.Answer("OK", () => editor = new Editor(noDatasource));
+            using (editor)
+            {
+                Assert.NotNull(message);
+                File.WriteAllText(editor.FileName, Editor.Workspace);
+                editor.OpenByMenu();
+                Assert.Equal("M", editor.Map.Map.Name);
+                int changes = 0;
+                editor.Bus.SelectionChanged += () => changes++;
+                editor.Tool("tspMnuMapSelect").PerformClick();
+                editor.Click(100, 150);
+
+                Assert.Equal(1, changes);
+            }
+        }
+
+        [Fact]
         public void SaveCommitsEditsToFileAndClearsHistory()
         {
             using (Editor editor = new Editor())
