@@ -48,7 +48,7 @@ namespace MapEditFrame
         public EditorDrawBar()
         {
             InitializeComponent();
-            if (!this.DesignMode) this.InitialControls();
+            if (System.ComponentModel.LicenseManager.UsageMode != System.ComponentModel.LicenseUsageMode.Designtime) this.InitialControls();
         }
 
         public EditorDrawBar(System.ComponentModel.IContainer container)
@@ -59,7 +59,7 @@ namespace MapEditFrame
             container.Add(this);
 
             InitializeComponent();
-            if (!this.DesignMode) this.InitialControls();
+            if (System.ComponentModel.LicenseManager.UsageMode != System.ComponentModel.LicenseUsageMode.Designtime) this.InitialControls();
         }
         //绘点
         private ToolStripButton m_tsbCreatePoint = null;
@@ -171,7 +171,9 @@ namespace MapEditFrame
             }
             catch (Exception)
             {
-                return new ToolStripButton("Error");
+                ToolStripButton tsbError = new ToolStripButton("Error");
+                this.Items.Add(tsbError);
+                return tsbError;
             }
         }
 
@@ -200,7 +202,9 @@ namespace MapEditFrame
             }
             catch (Exception)
             {
-                return new ToolStripButton("Error");
+                ToolStripButton tsbError = new ToolStripButton("Error");
+                this.Items.Add(tsbError);
+                return tsbError;
             }
         }
 

@@ -63,7 +63,7 @@ namespace MapEditFrame
         {
             InitializeComponent();
 
-            if( !this.DesignMode )
+            if( System.ComponentModel.LicenseManager.UsageMode != System.ComponentModel.LicenseUsageMode.Designtime )
                 InitialControl();
         }
 
@@ -76,7 +76,7 @@ namespace MapEditFrame
             container.Add( this );
             InitializeComponent();
 
-            if( !this.DesignMode )
+            if( System.ComponentModel.LicenseManager.UsageMode != System.ComponentModel.LicenseUsageMode.Designtime )
                 InitialControl();
         }
 

@@ -113,7 +113,7 @@ namespace MapEditFrame
         {
             InitializeComponent();
 
-            if( !this.DesignMode )
+            if( System.ComponentModel.LicenseManager.UsageMode != System.ComponentModel.LicenseUsageMode.Designtime )
                 InitialControls();
         }
 
@@ -126,7 +126,7 @@ namespace MapEditFrame
             container.Add( this );
             InitializeComponent();
 
-            if( !this.DesignMode )
+            if( System.ComponentModel.LicenseManager.UsageMode != System.ComponentModel.LicenseUsageMode.Designtime )
                 InitialControls();
         }
         #endregion
@@ -330,6 +330,7 @@ namespace MapEditFrame
                 m_tsbLastView.Enabled = true;
                 if( m_extentNowIndex == m_extents.Count - 1 )
                 {
+                    m_viewState = null;
                     return;
                 }
                 else if( m_extentNowIndex == m_extents.Count - 2 )
@@ -360,6 +361,7 @@ namespace MapEditFrame
                 m_tsbNextView.Enabled = true;
                 if( m_extentNowIndex == 0 )
                 {
+                    m_viewState = null;
                     return;
                 }
                 else if( m_extentNowIndex == 1 )
@@ -440,6 +442,7 @@ namespace MapEditFrame
                             m_tsbNextView.Enabled = true;
                     }
                 }
+                m_PreRectangle = m_CurEditorBus.CurMapControl.Map.ViewBounds;
                 m_viewState = null;
             }
             catch

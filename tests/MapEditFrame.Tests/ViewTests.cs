@@ -72,6 +72,7 @@ namespace MapEditFrame.Tests
                 last.PerformClick();
                 last.PerformClick();
                 Assert.False(last.Enabled);
+                editor.Tool("tspMnuMapViewRefresh").PerformClick();
                 Assert.True(next.Enabled);
 
                 next.PerformClick();
