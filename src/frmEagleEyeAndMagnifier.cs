@@ -49,6 +49,8 @@ namespace MapEditFrame
         {
             try
             {
+                this.m_mapControlMain.MouseMove -= new MouseEventHandler(m_mapControlMain_MouseMove);
+                m_mapControlMain.Map.Drawn -= new MapDrawnEventHandler(MainMapDrawnHandler);
                 m_mapControlEagleEye.Dispose();
                 m_mapControlMagnifier.Dispose();
             }
@@ -120,8 +122,9 @@ namespace MapEditFrame
                     m_mapControlMagnifier.InteractionMode = InteractionMode.EditAndHotEventResponsible;   
                 }
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -154,6 +157,7 @@ namespace MapEditFrame
                 int diameter = ctrlMap.Width > ctrlMap.Height ? ctrlMap.Height * 2 / 3 : ctrlMap.Width * 2 / 3;
                 Rectangle aRec = new Rectangle(ctrlMap.Width / 2 - diameter / 2, ctrlMap.Height / 2 - diameter / 2, diameter, diameter);
                 e.Graphics.DrawEllipse(p, aRec);
+                p.Dispose();
             }
             catch (System.Exception)
             {

@@ -345,7 +345,8 @@ namespace MapEditFrame
 		//视图→地图属性
 		private void mnuMapProperty_Click(object sender, EventArgs e)
 		{
-			new frmMapProperty(m_MapControl).ShowDialog(this);
+			using (frmMapProperty frm = new frmMapProperty(m_MapControl))
+				frm.ShowDialog(this);
 		}
 
 		//视图→索引图和放大镜

@@ -448,8 +448,10 @@ namespace MapEditFrame
                 cmbSelectionTolerance.Text = m_CurMapControl.SelectionPixelTolerance.ToString();
 
 			}
-			catch (System.Exception)
+			catch (System.Exception ex)
 			{
+				MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				this.btnOk.Enabled = false;    //没有读出的属性不写回地图
 			}
 		}
 
@@ -527,8 +529,9 @@ namespace MapEditFrame
 
 				this.Close();
 			}
-			catch (System.Exception)
+			catch (System.Exception ex)
 			{
+				MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
     } // End Of Class

@@ -259,6 +259,8 @@ namespace MapEditFrame.Tests
                 Assert.Equal(editor.Map.Map.PixelToMap(editor.Pixel(100, 300)).X, magnifier.Map.Center.X, 6);
                 Assert.Equal(editor.Map.Map.Scale * 2, magnifier.Map.Scale, 12);
                 eagle.Close();
+                editor.Click(100, 300);
+                Assert.NotEqual(editor.Map.Map.ViewBounds, (Rectangle2D)rectangle.GetValue(eagle));
             }
         }
     }
