@@ -85,7 +85,7 @@ namespace MapEditFrame
                 {
                     foreach (Selection selection in selections)
                     {
-                        if (this.m_CurEditorBus.CurMapControl.ActiveEditableLayer.Dataset.Name == selection.Dataset.Name)
+                        if (this.m_CurEditorBus.CurMapControl.ActiveEditableLayer?.Dataset.Name == selection.Dataset.Name)
                         {
                             this.m_CanEdit = true;
 
@@ -116,7 +116,7 @@ namespace MapEditFrame
             }
             catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
         }
@@ -382,6 +382,10 @@ namespace MapEditFrame
 
                     tempGeoRegion[g_currentSelectIndex][e.RowIndex] = new Point2D(x, y);
                 }
+            }
+            catch (FormatException ex)
+            {
+                MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             catch (Exception ex)
             {

@@ -381,7 +381,7 @@ namespace MapEditFrame
             }
             catch (System.Exception ex)
             {
-               
+                MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         #endregion
@@ -485,7 +485,7 @@ namespace MapEditFrame
                         e.Graphics.DrawString(e.Node.Text, this.Font, Brushes.Black, slotRec.Location);
                     }
                     
-                    if (m_CurEditableLayer==null || m_CurEditableLayer.Name != m_CurEditorBus.CurMapControl.ActiveEditableLayer.Name)
+                    if (m_CurEditableLayer?.Name != m_CurEditorBus.CurMapControl.ActiveEditableLayer?.Name)
                     {
                         m_CurEditorBus.ActiveEditableLayerChange();
                         m_CurEditableLayer = m_CurEditorBus.CurMapControl.ActiveEditableLayer;
@@ -582,6 +582,7 @@ namespace MapEditFrame
             {
                 //Clear lv Item
                 m_LegendListView.Items.Clear();
+                if (m_LegendListView.LargeImageList != null) m_LegendListView.LargeImageList.Dispose();
 
                 ImageList LegendImageList = new ImageList();
                 LegendImageList.ImageSize = new Size(100, 100);
@@ -707,7 +708,7 @@ namespace MapEditFrame
             }
             catch (System.Exception ex)
             {
-               
+                MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -928,7 +929,7 @@ namespace MapEditFrame
                         else
                         {
                             Rectangle destRect = new Rectangle(Convert.ToInt32(dWidth / 2 - 5), Convert.ToInt32(dHeight / 2 - 5), 10, 10);
-                            pGraphics.FillEllipse(new SolidBrush(pGeoStyle.LineColor), destRect);
+                            using (SolidBrush pointBrush = new SolidBrush(pGeoStyle.LineColor)) pGraphics.FillEllipse(pointBrush, destRect);
                         }
                         break;
 
@@ -1008,6 +1009,7 @@ namespace MapEditFrame
                                             break;
                                     }
                                 }
+                                if (polygonBrush != null) polygonBrush.Dispose();
 
                             }
 
@@ -1021,6 +1023,10 @@ namespace MapEditFrame
             catch (System.Exception ex)
             {
                 return pBitmap;
+            }
+            finally
+            {
+                pGraphics.Dispose();
             }
         }
 
@@ -1039,6 +1045,7 @@ namespace MapEditFrame
                     Rectangle rect = new Rectangle(new Point(10, 10), new Size(Convert.ToInt32(dWidth) - 20, Convert.ToInt32(dHeight) - 20));
                     Brush myBrush = new System.Drawing.SolidBrush(pColor);
                     pGraphics.FillRectangle(myBrush, rect);
+                    myBrush.Dispose();
                 }
 
                 return pBitmap;
@@ -1046,6 +1053,10 @@ namespace MapEditFrame
             catch (System.Exception ex)
             {
                 return pBitmap;
+            }
+            finally
+            {
+                pGraphics.Dispose();
             }
         }
 

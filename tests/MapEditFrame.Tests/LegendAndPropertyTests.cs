@@ -122,6 +122,28 @@ namespace MapEditFrame.Tests
                 Editor.Press(panel, "删除节点");
                 Editor.Press(panel, "应用");
                 Assert.Contains("2:120 100,120 100,100 300|", editor.Shapes("Lines"));
+
+                Assert.NotNull(Editor.Answer("OK", () => points.Rows[0].Cells[2].Value = "北"));
+            }
+        }
+
+        [Fact]
+        public void WithoutEditableLayerLegendRepaintsQuietlyAndPanelShowsSelectionReadOnly()
+        {
+            using (Editor editor = new Editor(Editor.EditableOnly("无")))
+            {
+                int changes = 0;
+                editor.Bus.ActiveEditableLayerChanged += () => changes++;
+                editor.Find<MapLegendTreeView>().Refresh();
+                Application.DoEvents();
+                Assert.Equal(0, changes);
+
+                editor.Tool("tspMnuMapSelect").PerformClick();
+                editor.Click(100, 150);
+                GeometryProperty panel = editor.Find<GeometryProperty>();
+                DataGridView fields = (DataGridView)panel.Controls.Find("m_dataGridViewProperty", true)[0];
+                Assert.Equal("L2", fields.Rows[1].Cells[1].Value);
+                Assert.False(panel.Controls.Find("btnConfirm", true)[0].Enabled);
             }
         }
 
